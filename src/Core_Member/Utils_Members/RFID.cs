@@ -1,0 +1,12 @@
+namespace WebClub.CORE.Members
+{
+    public class RFID
+    {
+        public string RFIDTerminalId { get; set; }
+        public string Data { get; set; }
+        public string CommunicationType { get; set; }
+
+        public string CardNumber { get; set; }
+        public string UserId { get; set; }
+    }
+}

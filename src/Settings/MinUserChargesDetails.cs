@@ -1,0 +1,10 @@
+using WebClub.DAL;
+using System.Data.SqlClient;
+
+namespace WebClub.CORE.Settings
+{
+    public class MinUserChagesDetails
+    {
+
+    }
+}
