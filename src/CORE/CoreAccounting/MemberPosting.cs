@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using WebClub.DAL;
 using System.Data.SqlClient;
-using WLicense;
 
 namespace WebClub.CORE.Accounting
 {

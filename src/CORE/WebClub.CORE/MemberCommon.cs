@@ -6,7 +6,7 @@ using WebClub.DAL;
 
 namespace WebClub.CORE.Members
 {
-    public class MemberCommon
+    public partial class MemberCommon
     {
         CommonFunctions CobjComm;
 

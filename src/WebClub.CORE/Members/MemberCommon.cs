@@ -810,6 +810,14 @@ namespace WebClub.CORE.Members
         return FblnFlag;
     }
 
-
+    private bool ValidateEmailID(String inputEmail)
+    {
+        System.Text.RegularExpressions.Regex EmailRegex = new System.Text.RegularExpressions.Regex(@"^([a-zA-Z0-9_\-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([a-zA-Z0-9\-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$");
+        if (EmailRegex.IsMatch(inputEmail))
+        {
+            return true;
+        }
+        return false;
+    }
  }
 }

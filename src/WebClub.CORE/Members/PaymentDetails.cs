@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.SqlClient;
 using WebClub;
 using WebClub.DAL;
-using WebClub.Message;
 using System.IO;
 
 namespace WebClub.CORE.Members

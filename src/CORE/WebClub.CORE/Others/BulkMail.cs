@@ -4,7 +4,6 @@ namespace WebClub.CORE.Others
     using System.Data;
     using System.Data.SqlClient;
     using WebClub.DAL;
-    using Configuration;
     public class BulkMail
     {
 

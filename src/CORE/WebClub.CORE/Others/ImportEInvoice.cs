@@ -5,7 +5,6 @@ namespace WebClub.CORE.Others
     using System.Data.SqlClient;
     using System.Data;
     using WebClub.DAL; 
-   using Configuration;
 
     /// <summary>
     /// Saves, searches and cancels e-invoice data.

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using WebClub.DAL;
 
-using Configuration;
 namespace WebClub.CORE.Others
 {
     public class Reconcilation

@@ -4,7 +4,6 @@ using System.Data;
 using System.Security;
 using System.Text;
 using WebClub.DAL;
-using WISHC;
 
 namespace WebClub.CORE.Settings
 {

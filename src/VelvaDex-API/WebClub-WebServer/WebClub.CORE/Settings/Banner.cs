@@ -7,8 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml.XPath;
 using System.Web;
-using Microsoft.Web.Services3.Design;
-using Microsoft.Web.Services3.Schema;
 using System.IO;
 using System.Net.Mail;
 using System.Security.Cryptography;

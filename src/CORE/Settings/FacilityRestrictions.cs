@@ -1,0 +1,14 @@
+namespace WebClub.CORE.Settings
+{
+    public class FacilityPeriodRestriction
+    {
+    }
+
+    public class FacilityDailyRestriction
+    {
+    }
+
+    public class FacilityList
+    {
+    }
+}
