@@ -1,6 +1,6 @@
 // Stand-in for the club's SQL Server (not the database). It speaks just enough TDS 7.4 for System.Data.SqlClient
-// (Mono's and Microsoft's) and holds no procedure logic: every answer comes from a file in the answers folder,
-// read fresh on every call, and every call received is appended to <answers-folder>/journal.txt.
+// (checked with Mono 6.8's, CoreFX's managed client) and holds no procedure logic: every answer comes from a file
+// in the answers folder, read fresh on every call, and every call received is appended to <answers-folder>/journal.txt.
 //
 //   mono stubs/SqlServer/bin/Debug/net48/SqlServerStandIn.exe <port> <answers-folder>
 //   prints "listening on 127.0.0.1:<port>" when ready; runs until killed. SQLSTANDIN_TRACE=1 dumps requests to stderr.
@@ -9,12 +9,13 @@
 //   Data Source=127.0.0.1,<port>;Initial Catalog=memberdb;User ID=sa;Password=x;Pooling=false
 // (Pooling=true works as well; any user/password is accepted.)
 //
-// Answers: stored procedure N (schema/brackets stripped) -> <answers-folder>/N.xml; a statement (SQL batch or
-// sp_executesql) -> the last dotted part of the first name after FROM/INTO/UPDATE/JOIN, e.g. template_mapping.xml
-// (a statement "EXEC p ..." -> p.xml). The file is a DataSet written with XmlWriteMode.WriteSchema: each table is a
-// result set, except "Output" (one row, a column per output parameter name without '@') and "RowsAffected"
-// (one int: the count ExecuteNonQuery returns; without it no count is sent and ExecuteNonQuery returns -1).
-// No file: error 2812 "Could not find stored procedure 'N'." (statements: 208 "Invalid object name 'T'.").
+// Answers: stored procedure N (schema/brackets stripped) -> <answers-folder>/N.xml (any letter case); a statement
+// (SQL batch or sp_executesql) -> the last dotted part of the first name after FROM/INTO/UPDATE/JOIN, e.g.
+// template_mapping.xml (a statement "EXEC p ..." -> p.xml). The file is a DataSet XML (best written with
+// XmlWriteMode.WriteSchema): each table is a result set, except "Output" (one row, a column per output parameter
+// name without '@') and "RowsAffected" (one int: the count ExecuteNonQuery returns; without it no count is sent and
+// ExecuteNonQuery returns -1). No file: error 2812 "Could not find stored procedure 'N'." (statements: 208
+// "Invalid object name 'T'."); a statement naming no table succeeds with no result.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -61,8 +62,15 @@ namespace SqlServerStandIn
             Directory.CreateDirectory(answers);
             trace = Environment.GetEnvironmentVariable("SQLSTANDIN_TRACE") == "1";
             var listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            listener.Start();
+            try
+            {
+                listener.Start();
+            }
+            catch (SocketException e)
+            {
+                Console.Error.WriteLine("cannot listen on 127.0.0.1:" + port + ": " + e.Message);
+                return 1;
+            }
             Console.WriteLine("listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
             Console.Out.Flush();
             while (true)
@@ -197,6 +205,9 @@ namespace SqlServerStandIn
                     prm.Type = TypeInfo.Read(r);
                     prm.Value = prm.Type.ReadValue(r);
                     ps.Add(prm);
+                    if (trace)
+                        Console.Error.WriteLine("   {0} {1}: type 0x{2:X2} maxlen {3} prec {4} scale {5} status {6}", name, prm.Name,
+                            prm.Type.Type, prm.Type.MaxLen, prm.Type.Precision, prm.Type.Scale, prm.Status);
                 }
                 if (!r.AtEnd) r.Byte(); // batch separator
                 bool more = !r.AtEnd;
@@ -238,6 +249,9 @@ namespace SqlServerStandIn
         {
             int doneToken = inProc ? 0xFE : 0xFD, moreBit = more ? 0x01 : 0x00;
             string file = Path.Combine(answers, key + ".xml");
+            if (!File.Exists(file)) // SQL Server's names are case-insensitive; file names here are not
+                foreach (string f in Directory.GetFiles(answers, "*.xml"))
+                    if (Path.GetFileName(f).Equals(key + ".xml", StringComparison.OrdinalIgnoreCase)) file = f;
             if (!File.Exists(file))
             {
                 if (isStatement) Error(w, 208, 1, 16, "Invalid object name '" + key + "'.");
@@ -272,7 +286,7 @@ namespace SqlServerStandIn
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine("cannot answer from " + file + ": " + e);
+                Console.Error.WriteLine("cannot answer from " + file + ": " + e.GetType().Name + ": " + e.Message);
                 Error(w, 50000, 1, 16, "SQL Server stand-in cannot answer from " + file + ": " + e.Message);
                 Done(w, doneToken, 0x02 | moreBit, 0, 0);
             }
