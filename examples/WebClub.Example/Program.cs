@@ -70,7 +70,7 @@ namespace WebClub.Example
 
             ReturnMessage = CatchMessage = "";
             LbOk = new MemberOtherDetail().SaveDiDRSetup(ConfigPath, PropertyID, UserID, "M001", "T1", "<main />", ref ReturnMessage, ref CatchMessage);
-            Console.WriteLine("Direct-debit setup (licence-gated): " + LbOk + " " + CatchMessage);
+            Console.WriteLine("Direct-debit setup (licence-gated): " + LbOk + " " + ReturnMessage + CatchMessage);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace WebClub.CORE.Tests
             Assert.Equal("Jan", LobjFormats.Months[0]);
             Assert.Equal("Sun", LobjFormats.Days[0]);
             Assert.Equal("/", LobjFormats.DateSeparator);
-            Assert.Equal("mm/dd/yyyy", LobjFormats.DateFormat);
+            Assert.Equal("m/d/yyyy", LobjFormats.DateFormat);
             Assert.Equal(2, LobjFormats.DecimalDigit);
             Assert.Equal("5Mar2024", CoreCommon.PFDBDateFormat(new DateTime(2024, 3, 5)));
         }

@@ -18,9 +18,16 @@ namespace WebClub.CORE.Tests
         {
             if (FobjHost == null)
             {
-                FobjHost = (WebHost)ApplicationHost.CreateApplicationHost(typeof(WebHost), "/", StandIn.ConfigPath);
+                AppDomain LobjLauncher = AppDomain.CreateDomain("WebHostLauncher", null, AppDomain.CurrentDomain.SetupInformation);
+                FobjHost = ((WebHost)LobjLauncher.CreateInstanceAndUnwrap(typeof(WebHost).Assembly.FullName, typeof(WebHost).FullName)).CreateHost();
             }
             return FobjHost.Invoke(LobjJob);
+        }
+
+        /// <summary>Made from a domain of its own: creating the host changes the creating domain's configuration.</summary>
+        public WebHost CreateHost()
+        {
+            return (WebHost)ApplicationHost.CreateApplicationHost(typeof(WebHost), "/", StandIn.ConfigPath);
         }
 
         public string Invoke(Func<string> LobjJob)
