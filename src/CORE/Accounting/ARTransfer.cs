@@ -127,9 +127,9 @@ namespace WebClub.CORE.Accounting
         {
             bool RetVal = false;
             SqlParameter[] SqlParams = new SqlParameter[8];
-            SqlParams[0] = new SqlParameter("@mem_id", SqlDbType.Int); SqlParams[0].Value = LsMemId;
+            SqlParams[0] = new SqlParameter("@mem_id", SqlDbType.NVarChar, 20); SqlParams[0].Value = LsMemId;
             SqlParams[1] = new SqlParameter("@name", SqlDbType.NVarChar,30); SqlParams[1].Value = LsMemname ;
-            SqlParams[2] = new SqlParameter("@ar_id", SqlDbType.Int); SqlParams[2].Value = LsARId;
+            SqlParams[2] = new SqlParameter("@ar_id", SqlDbType.NVarChar, 20); SqlParams[2].Value = LsARId;
             SqlParams[3] = new SqlParameter("@charge_code", SqlDbType.NVarChar, 30); SqlParams[3].Value = LsCharge;
 
             SqlParams[4] = new SqlParameter("@tranfrmdt", SqlDbType.DateTime);

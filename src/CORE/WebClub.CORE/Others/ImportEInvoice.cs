@@ -280,7 +280,7 @@ namespace WebClub.CORE.Others
                     CoreCommon.GetConnectionString(ConfigPath);
                 }
                 ds = DataHelper.ExecuteDataset(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_update_cancelled_einvoice_info", Param);
-                if (Convert.ToInt32(Param[3].Value) == 0)
+                if (Convert.ToInt32(Param[4].Value) == 0)
                 {
                     IsExecuted = true;
                 }

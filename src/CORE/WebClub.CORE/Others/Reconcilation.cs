@@ -284,7 +284,7 @@ namespace WebClub.CORE.Others
                         new SqlParameter ("@property_id",SqlDbType.NChar,5),
                         new SqlParameter ("@from_dt",SqlDbType.DateTime),
                         new SqlParameter ("@to_dt",SqlDbType.DateTime),
-                        new SqlParameter ("@type_of",SqlDbType.DateTime),
+                        new SqlParameter ("@type_of",SqlDbType.NVarChar,10),
                         new SqlParameter ("@error_code",SqlDbType.VarChar,255),
                         new SqlParameter ("@return_status",SqlDbType.Int),
                         new SqlParameter ("@show_by",SqlDbType.NVarChar,2)};

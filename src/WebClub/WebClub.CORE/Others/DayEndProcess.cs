@@ -680,7 +680,7 @@ namespace WebClub.CORE.Others
             Losparastofetch[0].Value = LsPropertyID;
             Losparastofetch[1] = new SqlParameter("@user_id", SqlDbType.NVarChar, 10);
             Losparastofetch[1].Value = LsUserID;
-            Losparastofetch[2] = new SqlParameter("@mode", SqlDbType.DateTime);
+            Losparastofetch[2] = new SqlParameter("@mode", SqlDbType.NVarChar, 2);
             Losparastofetch[2].Value = mode;
             try
             {
@@ -1061,7 +1061,7 @@ namespace WebClub.CORE.Others
                 Losparadayendgeneratebills[2].Value = Lsremarks;
                 Losparadayendgeneratebills[3] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
                 Losparadayendgeneratebills[3].Value = LsPropertyID;
-                Losparadayendgeneratebills[4] = new SqlParameter("@error_details", SqlDbType.NVarChar, 5);
+                Losparadayendgeneratebills[4] = new SqlParameter("@error_details", SqlDbType.NVarChar, -1);
                 Losparadayendgeneratebills[4].Value = LsErrorDetails;
                 Losparadayendgeneratebills[5] = new SqlParameter("@user_id", SqlDbType.NVarChar, 5);
                 Losparadayendgeneratebills[5].Value = LsUser_id;
@@ -1120,19 +1120,19 @@ namespace WebClub.CORE.Others
                     CoreCommon.GetConnectionString(ConfigPath);
                 }
                 LdsOutput = DataHelper.ExecuteDataset(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_member_AutoStatusUpdate", Losparachangememberstatus);
-                if (Convert.ToInt32(Losparachangememberstatus[2].Value) == 1)
+                if (Convert.ToInt32(Losparachangememberstatus[3].Value) == 1)
                 {
-                    DayEndLog(this, LsPropertyID, LsUser_id, 6, "Membership Status Change Process", 1, "Membership status changed successfully- " + Convert.ToString(Losparachangememberstatus[1].Value), 10, "S");
+                    DayEndLog(this, LsPropertyID, LsUser_id, 6, "Membership Status Change Process", 1, "Membership status changed successfully- " + Convert.ToString(Losparachangememberstatus[2].Value), 10, "S");
                     Ldbretains_status = true;
                 }
                 else
                 {
-                    DayEndLog(this, LsPropertyID, LsUser_id, 6, "Membership Status Change Process", 1, "Membership status change failed- " + Convert.ToString(Losparachangememberstatus[1].Value), 10, "F");
+                    DayEndLog(this, LsPropertyID, LsUser_id, 6, "Membership Status Change Process", 1, "Membership status change failed- " + Convert.ToString(Losparachangememberstatus[2].Value), 10, "F");
                     Ldbretains_status = false;
                 }
                
 
-                ReturnMessage = Convert.ToString(Losparachangememberstatus[1].Value);
+                ReturnMessage = Convert.ToString(Losparachangememberstatus[2].Value);
 
             }
             catch (Exception ex)
@@ -1180,12 +1180,12 @@ namespace WebClub.CORE.Others
                         CoreCommon.GetConnectionString(ConfigPath);
                     }
                     DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_save_central_gst_data", Losparacentralgstposting);
-                    if (Convert.ToInt32(Losparacentralgstposting[2].Value) == 1)
+                    if (Convert.ToInt32(Losparacentralgstposting[3].Value) == 1)
                         Ldbretains_status = true;
                     else
                         Ldbretains_status = false;
 
-                    ReturnMessage = Convert.ToString(Losparacentralgstposting[1].Value);
+                    ReturnMessage = Convert.ToString(Losparacentralgstposting[2].Value);
                 }
                 catch (Exception ex)
                 {
@@ -1496,7 +1496,7 @@ namespace WebClub.CORE.Others
             Losparastofetch[0].Value = LsBuisinessdatefrom;
             Losparastofetch[1] = new SqlParameter("@business_date2", SqlDbType.DateTime);
             Losparastofetch[1].Value = LsBuisinessdateto;
-            Losparastofetch[2] = new SqlParameter("@module_name", SqlDbType.DateTime);
+            Losparastofetch[2] = new SqlParameter("@module_name", SqlDbType.NVarChar, 50);
             Losparastofetch[2].Value = Lsmodulename;
             Losparastofetch[3] = new SqlParameter("@error_code", SqlDbType.VarChar, 255);
             Losparastofetch[3].Direction = ParameterDirection.Output;
@@ -1531,9 +1531,9 @@ namespace WebClub.CORE.Others
         {
             bool Llretains_status = false;
             SqlParameter[] Losparastofetch = new SqlParameter[4];
-            Losparastofetch[0] = new SqlParameter("@property_id", SqlDbType.DateTime);
+            Losparastofetch[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             Losparastofetch[0].Value = Lsproperty_id;
-            Losparastofetch[1] = new SqlParameter("@user_id", SqlDbType.DateTime);
+            Losparastofetch[1] = new SqlParameter("@user_id", SqlDbType.NVarChar, 10);
             Losparastofetch[1].Value = LsUser_id;
             Losparastofetch[2] = new SqlParameter("@error_code", SqlDbType.VarChar, 255);
             Losparastofetch[2].Direction = ParameterDirection.Output;
@@ -1631,7 +1631,7 @@ namespace WebClub.CORE.Others
             Losparastofetch[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             Losparastofetch[0].Value = LsPropertyID;
             Losparastofetch[1] = new SqlParameter("@receipt_no", SqlDbType.NVarChar, 5);
-            Losparastofetch[1].Value = LsPropertyID;
+            Losparastofetch[1].Value = string.Empty;
             Losparastofetch[2] = new SqlParameter("@caller", SqlDbType.NVarChar, 5);
             Losparastofetch[2].Value = LsCaller;
             Losparastofetch[3] = new SqlParameter("@max_rec_post", SqlDbType.Int);
