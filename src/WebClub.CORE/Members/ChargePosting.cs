@@ -799,7 +799,7 @@ namespace WebClub.CORE.Members
                     arrParam[9] = new SqlParameter("@user_code", SqlDbType.NVarChar, 11);
                     arrParam[9].Value = LsUserId;
                     arrParam[10] = new SqlParameter("@menu_id", SqlDbType.NVarChar, 11);
-                    arrParam[10].Value = LsMenuId;
+                    arrParam[10].Value = LsMenu_id;
                     arrParam[11] = new SqlParameter("@revenue_type", SqlDbType.NChar, 5);
                     arrParam[11].Value = LsRevenueType;
                     arrParam[12] = new SqlParameter("@issue_bnk_name", SqlDbType.NVarChar, 50);
@@ -909,7 +909,7 @@ namespace WebClub.CORE.Members
                     arrParam[9] = new SqlParameter("@user_code", SqlDbType.NVarChar, 11);
                     arrParam[9].Value = LsUserId;
                     arrParam[10] = new SqlParameter("@menu_id", SqlDbType.NVarChar, 11);
-                    arrParam[10].Value = LsMenuId;
+                    arrParam[10].Value = LsMenu_id;
                     arrParam[11] = new SqlParameter("@posting_type", SqlDbType.NChar, 5);
                     arrParam[11].Value = LsPostingType;
                     
@@ -1069,7 +1069,7 @@ namespace WebClub.CORE.Members
                     arrParam[4] = new SqlParameter("@user_code", SqlDbType.NVarChar, 11);
                     arrParam[4].Value = LsUserId;
                     arrParam[5] = new SqlParameter("@menu_id", SqlDbType.NVarChar, 11);
-                    arrParam[5].Value = LsMenuId;
+                    arrParam[5].Value = LsMenu_id;
                     arrParam[6] = new SqlParameter("@error_code", SqlDbType.VarChar, 255);
                     arrParam[6].Direction = ParameterDirection.Output;
                     arrParam[7] = new SqlParameter("@return_status", SqlDbType.Int);
@@ -1572,8 +1572,8 @@ namespace WebClub.CORE.Members
             arrParam[0].Value = LsPropertyId.Trim();
             arrParam[1] = new SqlParameter("@receipt_no", SqlDbType.NVarChar, 30);
             arrParam[1].Value = LsReceiptNo.Trim();
-            arrParam[1] = new SqlParameter("@invoice_no", SqlDbType.NVarChar, 30);
-            arrParam[1].Value = LsReceiptNo.Trim();
+            arrParam[2] = new SqlParameter("@invoice_no", SqlDbType.NVarChar, 30);
+            arrParam[2].Value = LsReceiptNo.Trim();
             try
             {
                 if (CoreCommon.CONNECTION_STRING == string.Empty)

@@ -1164,22 +1164,22 @@ namespace WebClub.CORE.Members
                     PmpParams[4] = new SqlParameter("@foinstall", SqlDbType.Char, 1);
                     PmpParams[4].Direction = ParameterDirection.Output;
 
-                    PmpParams[5] = new SqlParameter("@account_id", SqlDbType.Char, 1);
+                    PmpParams[5] = new SqlParameter("@account_id", SqlDbType.NVarChar, 20);
                     PmpParams[5].Direction = ParameterDirection.Output;
 
                     PmpParams[6] = new SqlParameter("@seq_no", SqlDbType.Int);
                     PmpParams[6].Direction = ParameterDirection.Output;
 
-                    PmpParams[7] = new SqlParameter("@folio_no", SqlDbType.Char, 1);
+                    PmpParams[7] = new SqlParameter("@folio_no", SqlDbType.NVarChar, 20);
                     PmpParams[7].Direction = ParameterDirection.Output;
 
-                    PmpParams[8] = new SqlParameter("@shift_no", SqlDbType.Char, 1);
+                    PmpParams[8] = new SqlParameter("@shift_no", SqlDbType.NVarChar, 20);
                     PmpParams[8].Direction = ParameterDirection.Output;
 
                     PmpParams[9] = new SqlParameter("@fx_code", SqlDbType.NChar, 4);
                     PmpParams[9].Direction = ParameterDirection.Output;
 
-                    PmpParams[10] = new SqlParameter("@charge_code", SqlDbType.Char, 4);
+                    PmpParams[10] = new SqlParameter("@charge_code", SqlDbType.NVarChar, 50);
                     PmpParams[10].Direction = ParameterDirection.Output;
 
                     PmpParams[11] = new SqlParameter("@receipt_no", SqlDbType.NVarChar, 20);
@@ -1880,8 +1880,8 @@ namespace WebClub.CORE.Members
             PmpParams[1] = new SqlParameter("@receipt_no", SqlDbType.NVarChar, 30);
             PmpParams[1].Value = LsReceiptNo.Trim();
             
-            PmpParams[1] = new SqlParameter("@invoice_no", SqlDbType.NVarChar, 30);
-            PmpParams[1].Value = LsReceiptNo.Trim();
+            PmpParams[2] = new SqlParameter("@invoice_no", SqlDbType.NVarChar, 30);
+            PmpParams[2].Value = LsReceiptNo.Trim();
 
             #endregion
             try

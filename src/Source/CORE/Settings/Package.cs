@@ -322,8 +322,8 @@ namespace WebClub.CORE.Settings
 
                 if (ds.Tables.Count > 0)
                 {
-                    ds.Tables[1].TableName = "Pricing";
-                    ds.Tables[2].TableName = "Revenue";
+                    ds.Tables[0].TableName = "Pricing";
+                    ds.Tables[1].TableName = "Revenue";
                 }
                 LbRes = true;
             }

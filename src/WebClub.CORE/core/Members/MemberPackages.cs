@@ -611,7 +611,7 @@ namespace WebClub.CORE.Members
       paramArray[2] = new SqlParameter("@pricing_id", SqlDbType.Int);
       paramArray[2].Value = LiPricingID;
 
-      paramArray[3] = new SqlParameter("@member_id", SqlDbType.Int);
+      paramArray[3] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20);
       paramArray[3].Value = LsMemberID;
 
       paramArray[4] = new SqlParameter("@mode", SqlDbType.NChar);
@@ -739,7 +739,7 @@ namespace WebClub.CORE.Members
           }
           DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_profile_fetchPackageUsage", paramArray);
 
-          if (Convert.ToString(paramArray[8].Value) != null)
+          if (Convert.ToString(paramArray[8].Value) != "")
           {
             LsXMLUsagedates = Convert.ToString(paramArray[8].Value);
             Lb_Result = true;
@@ -811,7 +811,7 @@ namespace WebClub.CORE.Members
           paramArray[8].Value = DBNull.Value;
         }
         paramArray[8].Direction = ParameterDirection.InputOutput;
-        paramArray[9] = new SqlParameter("@mode", SqlDbType.Int);
+        paramArray[9] = new SqlParameter("@mode", SqlDbType.NChar);
         paramArray[9].Value = LsMode;
         #endregion
 

@@ -492,7 +492,7 @@ namespace WebClub.CORE.Members
             bool flag = false;
             SqlParameter[] p = new SqlParameter[7];
             p[0] = new SqlParameter("@profile_id", SqlDbType.BigInt);
-            p[0].Value = LiProfile_Id;
+            p[0].Value = LiProfileId;
             p[1] = new SqlParameter("@club_id", SqlDbType.NVarChar, 30);
             p[1].Value = LsClubId;
             p[2] = new SqlParameter("@fee_type", SqlDbType.NVarChar, 4);
@@ -576,7 +576,7 @@ namespace WebClub.CORE.Members
                 {
                     SqlParameter[] p = new SqlParameter[32];
                     p[0] = new SqlParameter("@profile_id", SqlDbType.BigInt);
-                    p[0].Value = LiProfile_Id;
+                    p[0].Value = LiProfileId;
                     p[1] = new SqlParameter("@Club_Id", SqlDbType.NChar, 5);
                     p[1].Value = LsClubId;
                     p[2] = new SqlParameter("@fee_type", SqlDbType.NVarChar, 4);
@@ -702,7 +702,7 @@ namespace WebClub.CORE.Members
                 {
                     SqlParameter[] p = new SqlParameter[31];
                     p[0] = new SqlParameter("@profile_id", SqlDbType.BigInt);
-                    p[0].Value = LiProfile_Id;
+                    p[0].Value = LiProfileId;
                     p[1] = new SqlParameter("@Club_Id", SqlDbType.NChar, 5);
                     p[1].Value = LsClubId;
                     p[2] = new SqlParameter("@fee_type", SqlDbType.NVarChar, 4);
