@@ -173,6 +173,19 @@ namespace WebClub.CORE.Tests.Payments
         }
 
         [Fact]
+        public void PackageSaleRefusedByTheProcedureGivesItsCode()
+        {
+            MemberPackages LobjSale = CashSale();
+            string LsReturn = "", LsCatch = "";
+
+            Answers.With("clb_profile_savepackage_payments", Answers.Refusal("671"), () =>
+                Assert.False(LobjSale.SavePackageSales(StandIn.ConfigPath, "P0001", new[] { Dates(11, 11) }, "N", "N", ref LsReturn, ref LsCatch)));
+
+            Assert.Equal("671", LsReturn);
+            Assert.Equal("", LobjSale.RECEIPT_NUMBER);
+        }
+
+        [Fact]
         public void UsageDatesFailWhenTheProcedureAnswersNone()
         {
             MemberPackages LobjSale = CashSale();
