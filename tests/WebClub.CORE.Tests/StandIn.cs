@@ -10,7 +10,8 @@ namespace WebClub.CORE.Tests
     /// <summary>Where the tests find the SQL Server stand-in's answers and its journal, and the ConfigPath they pass.</summary>
     public static class StandIn
     {
-        private static readonly string OutDir = System.Web.Hosting.HostingEnvironment.IsHosted ? Path.GetDirectoryName(System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath.TrimEnd('/')) : AppDomain.CurrentDomain.BaseDirectory;
+        // Not HostingEnvironment: under Mono, touching it empties the plain tests' AppSettings.
+        private static readonly string OutDir = AppDomain.CurrentDomain.GetData(".appPath") is string LsAppPath ? Path.GetDirectoryName(LsAppPath.TrimEnd('/')) : AppDomain.CurrentDomain.BaseDirectory;
 
         /// <summary>The web application's physical path, where its settings live (also the WebHost's application folder).</summary>
         public static readonly string ConfigPath = Path.Combine(OutDir, "ConfigPath") + Path.DirectorySeparatorChar;
