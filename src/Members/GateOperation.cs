@@ -1882,7 +1882,7 @@ namespace WebClub.CORE.Members
                 {
                     ds.Tables[0].TableName = "Category";
                     ds.Tables[1].TableName = "PaymentMode";
-                    ds.Tables[1].TableName = "Occupation";
+                    ds.Tables[2].TableName = "Occupation";
 
 
                 }
@@ -2760,7 +2760,7 @@ namespace WebClub.CORE.Members
                         MyParams[13].Value = LsCountryCode;
 
                         MyParams[14] = new SqlParameter("@profile_type", SqlDbType.NChar, 4);
-                        MyParams[14].Value = Lsprofiletype;
+                        MyParams[14].Value = LsProfileType;
 
                         MyParams[15] = new SqlParameter("@email_id", SqlDbType.NChar, 50);
                         MyParams[15].Value = LsEmail;
@@ -2930,7 +2930,7 @@ namespace WebClub.CORE.Members
                         MyParams[13].Value = LsCountryCode;
 
                         MyParams[14] = new SqlParameter("@profile_type", SqlDbType.NChar, 4);
-                        MyParams[14].Value = Lsprofiletype;
+                        MyParams[14].Value = LsProfileType;
 
                         MyParams[15] = new SqlParameter("@email_id", SqlDbType.NChar, 50);
                         MyParams[15].Value = LsEmail;

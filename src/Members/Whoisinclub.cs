@@ -1411,7 +1411,7 @@ namespace WebClub.CORE.Members
                 {
                     ds.Tables[0].TableName = "Category";
                     ds.Tables[1].TableName = "PaymentMode";
-                    ds.Tables[1].TableName = "Occupation";
+                    ds.Tables[2].TableName = "Occupation";
                 }
                 LbReturn = true;
             }
@@ -2032,7 +2032,7 @@ namespace WebClub.CORE.Members
                         param[13] = new SqlParameter("@country_id", SqlDbType.NChar, 4);
                         param[13].Value = LsCountryCode;
                         param[14] = new SqlParameter("@profile_type", SqlDbType.NChar, 4);
-                        param[14].Value = Lsprofiletype;
+                        param[14].Value = LsProfileType;
                         param[15] = new SqlParameter("@email_id", SqlDbType.NChar, 50);
                         param[15].Value = LsEmail;
                         param[16] = new SqlParameter("@phone", SqlDbType.NChar, 30);
@@ -2154,7 +2154,7 @@ namespace WebClub.CORE.Members
                         param[13] = new SqlParameter("@country_id", SqlDbType.NChar, 4);
                         param[13].Value = LsCountryCode;
                         param[14] = new SqlParameter("@profile_type", SqlDbType.NChar, 4);
-                        param[14].Value = Lsprofiletype;
+                        param[14].Value = LsProfileType;
                         param[15] = new SqlParameter("@email_id", SqlDbType.NChar, 50);
                         param[15].Value = LsEmail;
                         param[16] = new SqlParameter("@phone", SqlDbType.NChar, 30);
@@ -2977,7 +2977,7 @@ namespace WebClub.CORE.Members
                     CoreCommon.GetConnectionString(ConfigPath);
                 }
                 DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_cancelcheckin_or_checkout", param);
-                if (Convert.ToInt32(param[6].Value) == 1)
+                if (Convert.ToInt32(param[7].Value) == 1)
                 {
                     LbReturn = true;
                 }

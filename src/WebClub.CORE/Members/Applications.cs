@@ -947,7 +947,7 @@ namespace WebClub.CORE.Members
                         {
                             LbStatus = false;
                         }
-                        ReturnMessage = Convert.ToString(objSQLParam[10].Value);
+                        ReturnMessage = Convert.ToString(objSQLParam[9].Value);
                     }
                     catch (Exception ex)
                     {
@@ -996,7 +996,7 @@ namespace WebClub.CORE.Members
                 LsReturnMessage = ex.Message.Trim();
                 LbStatus = false;
             }
-
+            LsXMLParams = lsbuildxml.ToString().Trim();
             return LbStatus;
         }
         #endregion
@@ -1448,7 +1448,7 @@ namespace WebClub.CORE.Members
                 {
                     ds.Tables[0].TableName = "Category";
                     ds.Tables[1].TableName = "PaymentMode";
-                    ds.Tables[1].TableName = "Occupation";
+                    ds.Tables[2].TableName = "Occupation";
                 }
                 LbStatus = true;
             }
@@ -2215,7 +2215,7 @@ namespace WebClub.CORE.Members
                         objSQLParam[11].Value = LsState;
                         objSQLParam[12].Value = LsZipCode;
                         objSQLParam[13].Value = LsCountryCode;
-                        objSQLParam[14].Value = Lsprofiletype;
+                        objSQLParam[14].Value = LsProfileType;
                         objSQLParam[15].Value = LsEmail;
                         objSQLParam[16].Value = LsContactNo;
                         objSQLParam[17].Value = LsContactNo;
@@ -2361,7 +2361,7 @@ namespace WebClub.CORE.Members
                         objSQLParam[11].Value = LsState;
                         objSQLParam[12].Value = LsZipCode;
                         objSQLParam[13].Value = LsCountryCode;
-                        objSQLParam[14].Value = Lsprofiletype;
+                        objSQLParam[14].Value = LsProfileType;
                         objSQLParam[15].Value = LsEmail;
                         objSQLParam[16].Value = LsContactNo;
                         objSQLParam[17].Value = LsContactNo;

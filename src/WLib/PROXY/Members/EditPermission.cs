@@ -107,7 +107,7 @@ namespace WebClub.CORE.Members
             bool bReturn = false;
 
             SqlParameter[] LarrProParams = new SqlParameter[2];
-            LarrProParams[0] = new SqlParameter("@property_id", SqlDbType.Int);
+            LarrProParams[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             LarrProParams[0].Value = LsPropertyID;
 
             LarrProParams[1] = new SqlParameter("@member_id", SqlDbType.Int);
@@ -347,7 +347,7 @@ namespace WebClub.CORE.Members
             bool bReturn = false;
             SqlParameter[] LarrSqlParams = new SqlParameter[7];
 
-            LarrSqlParams[0] = new SqlParameter("@property_id", SqlDbType.Int);
+            LarrSqlParams[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             LarrSqlParams[0].Value = LspropertyId;
 
             LarrSqlParams[1] = new SqlParameter("@member_id", SqlDbType.Int);

@@ -316,7 +316,7 @@ namespace WebClub.CORE.Members
             SqlParameter[] param = new SqlParameter[2];
             param[0] = new SqlParameter("@profile_id", SqlDbType.Int);
             param[0].Value = LiProfileID;
-            param[1] = new SqlParameter("@property_id", SqlDbType.Int);
+            param[1] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             param[1].Value = PropertyId;
             try
             {

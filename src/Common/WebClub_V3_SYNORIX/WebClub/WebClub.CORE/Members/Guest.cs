@@ -1177,7 +1177,7 @@ namespace WebClub.CORE.Members
                 {      
                   new SqlParameter("@property_id",SqlDbType.NVarChar,5),  
                   new SqlParameter("@term_id",SqlDbType.NVarChar,50), 
-                  new SqlParameter("@term_id",SqlDbType.NVarChar,6), 
+                  new SqlParameter("@user_id",SqlDbType.NVarChar,6), 
                     
                   
                 };
