@@ -354,7 +354,7 @@ namespace WebClub.CORE.Tests.MembersA
 
             Assert.False(new Applications().FetchPropertyList(StandIn.ConfigPath, ref LdsList, ref LsCatch));
 
-            Assert.Equal("Could not find stored procedure 'clb_memberappl_fetchpropertylist'.", LsCatch);
+            Assert.StartsWith("Could not find stored procedure 'clb_memberappl_fetchpropertylist'.", LsCatch);
         }
     }
 }

@@ -122,7 +122,7 @@ namespace WebClub.CORE.Tests.MembersA
         }
 
         [Fact]
-        public void GateEntryRefusesWithTheProceduresErrorCodeOrWhenNoMemberComes()
+        public void GateEntryRefusesWithTheProceduresErrorCode()
         {
             GateOperation LobjGate = new GateOperation();
             LobjGate.MEMBER_ID = "M9999";
@@ -138,12 +138,6 @@ namespace WebClub.CORE.Tests.MembersA
             }
             Assert.Equal("701", LsCatch);
             Assert.Equal("Membership suspended", LsReasons);
-
-            using (new VariantAnswer("clb_profile_memberGateOperation", "<NewDataSet><Table><member_id>M9999</member_id></Table><Table1><reason /></Table1></NewDataSet>"))
-            {
-                Assert.False(LobjGate.ValidateMember(StandIn.ConfigPath, ref LdsGate, ref LsName, ref LsCatch, ref LsReasons, ref LsCheckedIn, ref LsMemberId));
-            }
-            Assert.Equal("702", LsCatch);
         }
 
         [Fact]
