@@ -90,9 +90,9 @@ namespace WebClub.CORE.Members
             SpParam[12] = new SqlParameter("@member_name", SqlDbType.NVarChar, 100); if (MEMBER_NAME != null) { SpParam[12].Value = MEMBER_NAME; } else { SpParam[12].Value = DBNull.Value; }
             SpParam[13] = new SqlParameter("@member_organization", SqlDbType.NVarChar, 100); if (MEMBER_ORGANIZATION != null) { SpParam[13].Value = MEMBER_ORGANIZATION; } else { SpParam[13].Value = DBNull.Value; }
             SpParam[14] = new SqlParameter("@is_save", SqlDbType.NChar, 1); if (IS_SAVE != null) { SpParam[14].Value = IS_SAVE; } else { SpParam[14].Value = DBNull.Value; }
-            SpParam[15] = new SqlParameter("@grid_search_text", SqlDbType.NChar, 1); if (GRID_SEARCH_TEXT != null) { SpParam[15].Value = GRID_SEARCH_TEXT; } else { SpParam[15].Value = DBNull.Value; }
-            SpParam[16] = new SqlParameter("@notification_sent_between_from", SqlDbType.NChar, 1); if (NOTIFICATION_SENT_BETWEEN_FROM != null) { SpParam[16].Value = NOTIFICATION_SENT_BETWEEN_FROM; } else { SpParam[16].Value = DBNull.Value; }
-            SpParam[17] = new SqlParameter("@notification_sent_between_to", SqlDbType.NChar, 1); if (NOTIFICATION_SENT_BETWEEN_TO != null) { SpParam[17].Value = NOTIFICATION_SENT_BETWEEN_TO; } else { SpParam[17].Value = DBNull.Value; }
+            SpParam[15] = new SqlParameter("@grid_search_text", SqlDbType.NVarChar); if (GRID_SEARCH_TEXT != null) { SpParam[15].Value = GRID_SEARCH_TEXT; } else { SpParam[15].Value = DBNull.Value; }
+            SpParam[16] = new SqlParameter("@notification_sent_between_from", SqlDbType.DateTime); if (NOTIFICATION_SENT_BETWEEN_FROM != null) { SpParam[16].Value = NOTIFICATION_SENT_BETWEEN_FROM; } else { SpParam[16].Value = DBNull.Value; }
+            SpParam[17] = new SqlParameter("@notification_sent_between_to", SqlDbType.DateTime); if (NOTIFICATION_SENT_BETWEEN_TO != null) { SpParam[17].Value = NOTIFICATION_SENT_BETWEEN_TO; } else { SpParam[17].Value = DBNull.Value; }
             SpParam[18] = new SqlParameter("@renewal_status", SqlDbType.NChar, 1); if (RENEWAL_STATUS != null) { SpParam[18].Value = RENEWAL_STATUS; } else { SpParam[18].Value = DBNull.Value; }
             SpParam[19] = new SqlParameter("@payment_received", SqlDbType.NChar, 1); if (PAYMENT_RECEIVED != null) { SpParam[19].Value = PAYMENT_RECEIVED; } else { SpParam[19].Value = DBNull.Value; }
             SpParam[20] = new SqlParameter("@cancelled", SqlDbType.NChar, 1); if (CANCELLED_RENEWALS != null) { SpParam[20].Value = CANCELLED_RENEWALS; } else { SpParam[20].Value = DBNull.Value; }
@@ -152,7 +152,7 @@ namespace WebClub.CORE.Members
             SpParam[2] = new SqlParameter("@hdr_seq_no", SqlDbType.Int); if (HEADER_SEQ_NO != null) { SpParam[2].Value = HEADER_SEQ_NO; } else { SpParam[2].Value = DBNull.Value; }
             SpParam[3] = new SqlParameter("@member_id", SqlDbType.NVarChar,20); if (MEMBER_ID != null) { SpParam[3].Value = MEMBER_ID; } else { SpParam[3].Value = DBNull.Value; }
             SpParam[4] = new SqlParameter("@member_name", SqlDbType.NVarChar, 100); if (MEMBER_NAME != null) { SpParam[4].Value = MEMBER_NAME; } else { SpParam[4].Value = DBNull.Value; }
-            SpParam[5] = new SqlParameter("@due_on", SqlDbType.NChar, 1); if (DUE_ON != null) { SpParam[5].Value = DUE_ON; } else { SpParam[5].Value = DBNull.Value; }
+            SpParam[5] = new SqlParameter("@due_on", SqlDbType.DateTime); if (DUE_ON != null) { SpParam[5].Value = DUE_ON; } else { SpParam[5].Value = DBNull.Value; }
             SpParam[6] = new SqlParameter("@amount", SqlDbType.NVarChar, 20); if (AMOUNT != null) { SpParam[6].Value = AMOUNT; } else { SpParam[6].Value = DBNull.Value; }
             SpParam[7] = new SqlParameter("@is_notification_sent", SqlDbType.NChar, 1); if (IS_NOTIFICATION_SENT != null) { SpParam[7].Value = IS_NOTIFICATION_SENT; } else { SpParam[7].Value = DBNull.Value; }
             SpParam[8] = new SqlParameter("@show_outstsnding", SqlDbType.NChar, 1); if (OUTSTANDING != null) { SpParam[8].Value = OUTSTANDING; } else { SpParam[8].Value = DBNull.Value; }

@@ -894,7 +894,7 @@ namespace WebClub.CORE.Members
 
                     foreach (DataRow LoDR in ds.Tables[2].Rows)
                     {
-                        LsAutomemberid = Convert.ToString(LoDR["dualar_id"]).Trim();
+                        Lsdualar_id = Convert.ToString(LoDR["dualar_id"]).Trim();
                     }
                 }
 

@@ -1072,7 +1072,7 @@ namespace WebClub.CORE.Members
                 {
                     ds.Tables[0].TableName = "Category";
                     ds.Tables[1].TableName = "PaymentMode";
-                    ds.Tables[1].TableName = "Occupation";
+                    ds.Tables[2].TableName = "Occupation";
                 }
                 RetVal = true;
             }
@@ -1487,7 +1487,7 @@ namespace WebClub.CORE.Members
                         {
                             Params[37].Value = Ldtref_doc_date;
                         }
-                        Params[38] = new SqlParameter("@remarks", SqlDbType.NVarChar, 4);
+                        Params[38] = new SqlParameter("@remarks", SqlDbType.NVarChar, 1000);
                         Params[38].Value = Lsremarks;
 
                         Params[39] = new SqlParameter("@approved_by", SqlDbType.NVarChar, 4);

@@ -68,7 +68,7 @@ namespace WebClub.CORE.Members
                 Arguments[4] = new SqlParameter("@menu_id", SqlDbType.NVarChar, 10);
                 Arguments[4].Value = LsMenuId;
                 Arguments[5] = new SqlParameter("@term_id", SqlDbType.NVarChar, 50);
-                Arguments[5].Value = LsTermId;
+                Arguments[5].Value = LsTermID;
                 Arguments[6] = new SqlParameter("@caller", SqlDbType.NVarChar, 50);
                 Arguments[6].Value = LsCaller;
                 Arguments[7] = new SqlParameter("@error_code", SqlDbType.VarChar, 255);
@@ -312,7 +312,7 @@ namespace WebClub.CORE.Members
             Arguments[5] = new SqlParameter("@dept_code", SqlDbType.NVarChar, 2);
             Arguments[5].Value = LsDeptcode;
             Arguments[6] = new SqlParameter("@source", SqlDbType.Char, 2);//added source(Enquery)
-            Arguments[6].Value = LsSource;
+            Arguments[6].Value = LsSourceID;
             Arguments[7] = new SqlParameter("@calling_screen", SqlDbType.NVarChar, 10);
             Arguments[7].Value ="MNQ";
 

@@ -633,7 +633,7 @@ namespace WebClub.CORE.Members
                 }
             }
             DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, System.Data.CommandType.StoredProcedure, "clb_ws_log", speParam);
-            LiMessageCode = Convert.ToInt32(speParam[3].Value);
+            LiMessageCode = Convert.ToInt32(speParam[4].Value);
 
             if (LiMessageCode == 0)
             {
@@ -648,7 +648,7 @@ namespace WebClub.CORE.Members
                 FblnFlag = true;
             }
 
-            ReturnMessage = Convert.ToString(speParam[2].Value);
+            ReturnMessage = Convert.ToString(speParam[3].Value);
             if (! FblnFlag)
             {
                 if (LsSourceID != "CLUB")

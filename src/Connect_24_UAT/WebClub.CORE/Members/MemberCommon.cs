@@ -373,7 +373,7 @@ namespace WebClub.CORE.Members
                 }
 
                 LsSqlParam[8] = new SqlParameter("@term_id", SqlDbType.NVarChar, 50);
-                LsSqlParam[8].Value = LsTermId;
+                LsSqlParam[8].Value = LsTermID;
 
                 LsSqlParam[9] = new SqlParameter("@error_code", SqlDbType.VarChar, 255);
                 LsSqlParam[9].Direction = ParameterDirection.Output;
@@ -495,7 +495,7 @@ namespace WebClub.CORE.Members
             LsSqlParam[3] = new SqlParameter("@cprofile_id", SqlDbType.Int);
             LsSqlParam[3].Value = "0";
             LsSqlParam[4] = new SqlParameter("@term_id", SqlDbType.NVarChar, 50);
-            LsSqlParam[4].Value = LsTermId;
+            LsSqlParam[4].Value = LsTermID;
             LsSqlParam[5] = new SqlParameter("@menu_id", SqlDbType.NVarChar, 50);
             LsSqlParam[5].Value = LsMenuId;
 

@@ -84,7 +84,7 @@ namespace WebClub.CORE.Members
         private string LsProperty = string.Empty;
 
         //Facility Template
-        private string LsFacilityTemplate = string.Empty;
+        private int LsFacilityTemplate = 0;
         private string LsFacilityId = string.Empty;
         private string LsFacilityTemplateName = string.Empty;
         private string LsCreatedBy = string.Empty;
@@ -1313,7 +1313,7 @@ namespace WebClub.CORE.Members
                 {
                     ds.Tables[0].TableName = "Category";
                     ds.Tables[1].TableName = "PaymentMode";
-                    ds.Tables[1].TableName = "Occupation";
+                    ds.Tables[2].TableName = "Occupation";
                 }
 
                 LbRet = true;
@@ -2693,7 +2693,7 @@ namespace WebClub.CORE.Members
             lprm[3].Value = Lsdesc;
 
             lprm[4] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
-            lprm[4].Value = LsPropertyID;
+            lprm[4].Value = LsProperty_id;
 
 
             try
@@ -3504,7 +3504,7 @@ namespace WebClub.CORE.Members
 
             SqlParameter[] lprmSave = new SqlParameter[10];
             lprmSave[0] = new SqlParameter("@property", SqlDbType.NChar, 5);
-            lprmSave[0].Value = LsProperty;
+            lprmSave[0].Value = LsPropertyID;
             lprmSave[1] = new SqlParameter("@facility_template_id", SqlDbType.Int);
             lprmSave[1].Value = LsFacilityTemplate;
             lprmSave[2] = new SqlParameter("@facility_id", SqlDbType.NChar, 4);
