@@ -17,7 +17,7 @@ namespace WebClub.CORE.Members
             SqlParameter[] Arguments = new SqlParameter[2];
             Arguments[0] = new SqlParameter("@profile_id", SqlDbType.Int);
             Arguments[0].Value = LiProfileID;
-            Arguments[1] = new SqlParameter("@property_id", SqlDbType.Int);
+            Arguments[1] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             Arguments[1].Value = LsPropertyID;
             try
             {

@@ -523,7 +523,7 @@ namespace WebClub.CORE.Members
         SqlParameter[] speParam = new SqlParameter[2];
         speParam[0] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20);
         speParam[0].Value = LsMemID;
-        speParam[1] = new SqlParameter("@property_id", SqlDbType.Int);
+        speParam[1] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
         speParam[1].Value = LsPropertyID ;
 
         try
