@@ -14,7 +14,7 @@ namespace WebClub.CORE.Members
 
             bool p = false;
 
-            bool CONNECTIONSTRING_FLAG = false;
+            bool CONNECTIONSTRING_FLAG = true;
 
             SqlParameter[] SqlPrm = new SqlParameter[3];
             SqlPrm[0] = new SqlParameter("@member_id", System.Data.SqlDbType.NVarChar, 20);

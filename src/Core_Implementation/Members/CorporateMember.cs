@@ -1088,7 +1088,7 @@ namespace WebClub.CORE.Members
         {
             bool RetVal = false;
             SqlParameter[] Params = new SqlParameter[4];
-            Params[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 4);
+            Params[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             Params[0].Value = LsPropertyID;
             Params[1] = new SqlParameter("@mem_type", SqlDbType.NVarChar, 4);
             Params[1].Value = LsMemshipType;

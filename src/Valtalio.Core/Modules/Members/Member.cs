@@ -3254,7 +3254,7 @@ namespace WebClub.CORE.Members
             bool LbRet = false;
 
             SqlParameter[] lprmchkrecord = new SqlParameter[4];
-            lprmchkrecord[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 4);
+            lprmchkrecord[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             lprmchkrecord[0].Value = LsPropertyID;
             lprmchkrecord[1] = new SqlParameter("@mem_type", SqlDbType.NVarChar, 4);
             lprmchkrecord[1].Value = LsMemshipType;
@@ -3301,7 +3301,7 @@ namespace WebClub.CORE.Members
             bool LbRet = false;
 
             SqlParameter[] lprmchkrecord = new SqlParameter[5];
-            lprmchkrecord[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 4);
+            lprmchkrecord[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             lprmchkrecord[0].Value = LsPropertyID;
             lprmchkrecord[1] = new SqlParameter("@term_id", SqlDbType.NVarChar, 4);
             lprmchkrecord[1].Value = termid;
