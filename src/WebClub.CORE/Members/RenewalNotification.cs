@@ -592,7 +592,7 @@ namespace WebClub.CORE.Members
 
             
 
-            lParam[4] = new SqlParameter("@propertyid", SqlDbType.NVarChar, 4);
+            lParam[4] = new SqlParameter("@propertyid", SqlDbType.NVarChar, 5);
             lParam[4].Value = LsPropertyId;
 
             try
