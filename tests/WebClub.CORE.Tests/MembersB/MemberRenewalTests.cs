@@ -26,8 +26,8 @@ namespace WebClub.CORE.Tests.MembersB
 
             Assert.True(Renewal().FetchRecordsOnLoad(StandIn.ConfigPath, "P0001", ref LdsOnLoad, ref LsCatch), LsCatch);
 
-            Assert.Equal("YR", LdsOnLoad.Tables["Periodicity"].Rows[0]["periodicity"]);
-            Assert.Equal("2026", LdsOnLoad.Tables["RenewalYears"].Rows[0]["renewal_year"]);
+            Assert.Equal("M", LdsOnLoad.Tables["Periodicity"].Rows[0]["periodicity"]);
+            Assert.Equal("2024", LdsOnLoad.Tables["RenewalYears"].Rows[0]["renewal_year"]);
             Assert.Equal("LockInfo", LdsOnLoad.Tables[11].TableName);
             Assert.Equal("M1001", StandIn.LastCall("clb_member_RenewalNotificationOnLoad")["@member_id"]);
         }

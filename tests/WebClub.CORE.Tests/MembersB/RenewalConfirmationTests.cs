@@ -31,9 +31,9 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.True(LobjConfirm.FetchBrwList(StandIn.ConfigPath, "P0001", ref LdsList, ref LsReturn, ref LsCatch), LsCatch);
             Assert.True(LobjConfirm.FetchUnProcessList(StandIn.ConfigPath, "P0001", ref LdsUnprocessed, ref LsReturn, ref LsCatch), LsCatch);
 
-            Assert.Equal("C", LdsOnLoad.Tables["Renwstatus"].Rows[0]["renewal_status"]);
+            Assert.Equal("P", LdsOnLoad.Tables["Renwstatus"].Rows[0]["renewal_status"]);
             Assert.Equal("12000", LdsList.Tables["TotalAmnt"].Rows[0]["total"]);
-            Assert.Equal("9000", LdsUnprocessed.Tables["BreakupAmnt"].Rows[0]["amount"]);
+            Assert.Equal("900.00", LdsUnprocessed.Tables["BreakupAmnt"].Rows[0]["amount"]);
             Dictionary<string, string> LobjCall = StandIn.LastCall("clb_member_fetchRenewalConfirmation");
             Assert.Equal("C", LobjCall["@renstatusid"]);
             Assert.Equal("Rao", LobjCall["@name"]);

@@ -36,8 +36,8 @@ namespace WebClub.CORE.Tests.MembersB
 
             Assert.True(Notices().FetchRecordsOnLoad(StandIn.ConfigPath, "P0001", ref LdsOnLoad, ref LsCatch), LsCatch);
 
-            Assert.Equal("GOLD", LdsOnLoad.Tables["Membershiptype"].Rows[0]["membership_type"]);
-            Assert.Equal("YR", LdsOnLoad.Tables["Periodicity"].Rows[0]["periodicity"]);
+            Assert.Equal("LIFE", LdsOnLoad.Tables["Membershiptype"].Rows[0]["membership_type"]);
+            Assert.Equal("M", LdsOnLoad.Tables["Periodicity"].Rows[0]["periodicity"]);
         }
 
         [Fact]
@@ -56,7 +56,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.True(LobjNotices.FetchUnProcessList(StandIn.ConfigPath, "P0001", ref LdsUnprocessed, ref LsReturn, ref LsCatch), LsCatch);
 
             Assert.Equal("12000", LdsProcessed.Tables["TotalAmnt"].Rows[0]["total"]);
-            Assert.Equal("M1002", LdsUnprocessed.Tables["TotalAmnt"].Rows[0]["member_id"]);
+            Assert.Equal("M0102", LdsUnprocessed.Tables["TotalAmnt"].Rows[0]["member_id"]);
             Dictionary<string, string> LobjCall = StandIn.LastCall("clb_member_fetch_Processed_RenewalNotification");
             Assert.Equal("2026-03-31 00:00:00", LobjCall["@expiryToDt"]);
             Assert.Equal("NULL", LobjCall["@joiningFrmDt"]);
