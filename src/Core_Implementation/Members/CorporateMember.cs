@@ -1072,7 +1072,7 @@ namespace WebClub.CORE.Members
                 {
                     ds.Tables[0].TableName = "Category";
                     ds.Tables[1].TableName = "PaymentMode";
-                    ds.Tables[1].TableName = "Occupation";
+                    ds.Tables[2].TableName = "Occupation";
                 }
                 RetVal = true;
             }
@@ -1088,7 +1088,7 @@ namespace WebClub.CORE.Members
         {
             bool RetVal = false;
             SqlParameter[] Params = new SqlParameter[4];
-            Params[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 4);
+            Params[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             Params[0].Value = LsPropertyID;
             Params[1] = new SqlParameter("@mem_type", SqlDbType.NVarChar, 4);
             Params[1].Value = LsMemshipType;
@@ -1487,7 +1487,7 @@ namespace WebClub.CORE.Members
                         {
                             Params[37].Value = Ldtref_doc_date;
                         }
-                        Params[38] = new SqlParameter("@remarks", SqlDbType.NVarChar, 4);
+                        Params[38] = new SqlParameter("@remarks", SqlDbType.NVarChar, 1000);
                         Params[38].Value = Lsremarks;
 
                         Params[39] = new SqlParameter("@approved_by", SqlDbType.NVarChar, 4);

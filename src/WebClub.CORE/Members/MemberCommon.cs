@@ -523,7 +523,7 @@ namespace WebClub.CORE.Members
         SqlParameter[] speParam = new SqlParameter[2];
         speParam[0] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20);
         speParam[0].Value = LsMemID;
-        speParam[1] = new SqlParameter("@property_id", SqlDbType.Int);
+        speParam[1] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
         speParam[1].Value = LsPropertyID ;
 
         try
@@ -633,7 +633,7 @@ namespace WebClub.CORE.Members
                 }
             }
             DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, System.Data.CommandType.StoredProcedure, "clb_ws_log", speParam);
-            LiMessageCode = Convert.ToInt32(speParam[3].Value);
+            LiMessageCode = Convert.ToInt32(speParam[4].Value);
 
             if (LiMessageCode == 0)
             {
@@ -648,7 +648,7 @@ namespace WebClub.CORE.Members
                 FblnFlag = true;
             }
 
-            ReturnMessage = Convert.ToString(speParam[2].Value);
+            ReturnMessage = Convert.ToString(speParam[3].Value);
             if (! FblnFlag)
             {
                 if (LsSourceID != "CLUB")
