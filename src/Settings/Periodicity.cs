@@ -53,8 +53,8 @@ namespace WebClub.CORE.Settings
         }
         public string DEP_CATEGOTY
         {
-            get { return LsDesc; }
-            set { LsDesc = value; }
+            get { return LsDepc; }
+            set { LsDepc = value; }
         }
         public string CREDIT_ALLOWED
         {
@@ -63,13 +63,13 @@ namespace WebClub.CORE.Settings
         }
         public string DEP_ALLOWED
         {
-            get { return LsCreditAllowed; }
-            set { LsCreditAllowed = value; }
+            get { return LsDepAllowed; }
+            set { LsDepAllowed = value; }
         }
         public string DISCOUNT_TEMPLATE
         {
-            get { return LsCreditAllowed; }
-            set { LsCreditAllowed = value; }
+            get { return Lsdiscounttemplate; }
+            set { Lsdiscounttemplate = value; }
         }
         public float SHARING_PERC
         {
@@ -182,7 +182,7 @@ namespace WebClub.CORE.Settings
                 {
                     CoreCommon.GetConnectionString(ConfigPath);
                 }
-                ds = WebClub.DAL.DataHelper.ExecuteDataset(CoreCommon.CONNECTION_STRING, "clb_settings_fetchclb_settings_fetchmemberCategoryDlg", lsqlParamArr);
+                ds = WebClub.DAL.DataHelper.ExecuteDataset(CoreCommon.CONNECTION_STRING, "clb_settings_fetchmemberCategoryDlg", lsqlParamArr);
                 if (ds.Tables.Count > 0)
                 {
                     ds.Tables[0].TableName = "LinkStatusList";
@@ -212,35 +212,35 @@ namespace WebClub.CORE.Settings
 
             SqlParameter[] lsqlParamArr = new SqlParameter[21];
             lsqlParamArr[0] = new SqlParameter("@member_category_id", SqlDbType.NVarChar, 10);
-            lsqlParamArr[0].Value = PropertyID;
+            lsqlParamArr[0].Value = LsCode;
             lsqlParamArr[1] = new SqlParameter("@member_category_desc", SqlDbType.NChar, 4); 
-            lsqlParamArr[1].Value = LsCode;
+            lsqlParamArr[1].Value = LsDesc;
             lsqlParamArr[2] = new SqlParameter("@dependent_category", SqlDbType.NChar, 1);
-            lsqlParamArr[2].Value = LsDesc;
+            lsqlParamArr[2].Value = LsDepc;
             lsqlParamArr[3] = new SqlParameter("@credit_allowed", SqlDbType.Money);
-            lsqlParamArr[3].Value = LsDesc;
+            lsqlParamArr[3].Value = LsCreditAllowed;
             lsqlParamArr[4] = new SqlParameter("@dependents_allowed", SqlDbType.NChar, 1);
-            lsqlParamArr[4].Value = LsDesc;
+            lsqlParamArr[4].Value = LsDepAllowed;
             lsqlParamArr[5] = new SqlParameter("@discount_template", SqlDbType.NChar, 10);
-            lsqlParamArr[5].Value = LsDesc;
+            lsqlParamArr[5].Value = Lsdiscounttemplate;
             lsqlParamArr[6] = new SqlParameter("@sharing_perc", SqlDbType.Float,6);
-            lsqlParamArr[6].Value = LsDesc;
+            lsqlParamArr[6].Value = Lfsharing_perc;
             lsqlParamArr[7] = new SqlParameter("@allowed_no_members", SqlDbType.TinyInt);
-            lsqlParamArr[7].Value = LsDesc;
+            lsqlParamArr[7].Value = Llallowed_no_members;
             lsqlParamArr[8] = new SqlParameter("@corp_profile_id", SqlDbType.Int);
-            lsqlParamArr[8].Value = LsDesc;
+            lsqlParamArr[8].Value = Licorp_profile_id;
             lsqlParamArr[9] = new SqlParameter("@voting_allowed", SqlDbType.NChar, 1);
-            lsqlParamArr[9].Value = LsDesc;
+            lsqlParamArr[9].Value = Lsvoting_allowed;
             lsqlParamArr[10] = new SqlParameter("@nomination_allowed", SqlDbType.NChar, 1);
-            lsqlParamArr[10].Value = LsDesc;
+            lsqlParamArr[10].Value = LsNomination_allowed;
             lsqlParamArr[11] = new SqlParameter("@guest_allowed", SqlDbType.NChar, 1);
-            lsqlParamArr[11].Value = LsDesc;
+            lsqlParamArr[11].Value = Lsguest_allowed;
             lsqlParamArr[12] = new SqlParameter("@default_life_months", SqlDbType.Int);
-            lsqlParamArr[12].Value = LsDesc;
+            lsqlParamArr[12].Value = Lidefault_life_months;
             lsqlParamArr[13] = new SqlParameter("@default_life_years", SqlDbType.NChar, 1);
-            lsqlParamArr[13].Value = LsDesc;
+            lsqlParamArr[13].Value = Lidefault_life_years;
             lsqlParamArr[14] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
-            lsqlParamArr[14].Value = LsDesc;
+            lsqlParamArr[14].Value = PropertyID;
             lsqlParamArr[15] = new SqlParameter("@freeze", SqlDbType.NChar, 1);
             lsqlParamArr[15].Value = LsFreeze;
             lsqlParamArr[16] = new SqlParameter("@user_code", SqlDbType.NVarChar, 10);
@@ -264,16 +264,16 @@ namespace WebClub.CORE.Settings
                         CoreCommon.GetConnectionString(ConfigPath);
                     }
                     WebClub.DAL.DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_settings_savemembercategorysdlg", lsqlParamArr);
-                    if (Convert.ToInt32(lsqlParamArr[8].Value) == 1)
+                    if (Convert.ToInt32(lsqlParamArr[20].Value) == 1)
                     {
                         lbRet = true;
-                        LiID = Convert.ToString(lsqlParamArr[1].Value);
+                        LiID = Convert.ToString(lsqlParamArr[0].Value);
                     }
                     else
                     {
                         lbRet = false;
                     }
-                    ReturnMessage = Convert.ToString(lsqlParamArr[7].Value);
+                    ReturnMessage = Convert.ToString(lsqlParamArr[19].Value);
                 }
                 else
                 {

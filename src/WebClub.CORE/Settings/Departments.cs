@@ -221,7 +221,7 @@ namespace WebClub.CORE.Settings
                             stbMain.Append("<row>");
 
                             stbMain.Append("<dept_cd>" + Convert.ToString(ArrObj[i].CODE) + "</dept_cd>");
-                            stbMain.Append("<description>" + Convert.ToString(ArrObj[i].DESC) + "</description>");
+                            stbMain.Append("<description>" + System.Security.SecurityElement.Escape(Convert.ToString(ArrObj[i].DESC)) + "</description>");
                             stbMain.Append("<rev_type>" + Convert.ToString(ArrObj[i].REVENUE) + "</rev_type>");
                             stbMain.Append("<del_flag>" + Convert.ToString(ArrObj[i].FREEZE) + "</del_flag>");
                             stbMain.Append("<mode>" + Convert.ToString(ArrObj[i].MODE) + "</mode>");

@@ -120,7 +120,46 @@ namespace WebClub.CORE.Settings
         public bool LoadEventDeclaration(String ConfigPath, String LsPropertyID, String UserID, String LsEventCode, String LsDescription,
             ref DataSet ds, ref String CatchMessage, ref String mode)
         {
-            return false;
+            bool bRetVal = false;
+
+            SqlParameter[] param = { new SqlParameter("@property_id", SqlDbType.NVarChar, 5),
+                                     new SqlParameter("@term_id", SqlDbType.NVarChar, 50),
+                                     new SqlParameter("@userid", SqlDbType.NVarChar, 50),
+                                     new SqlParameter("@event_type", SqlDbType.NVarChar, 4),
+                                     new SqlParameter("@event_desc", SqlDbType.NVarChar, 255),
+                                     new SqlParameter("@mode", SqlDbType.NVarChar, 1) { Direction = ParameterDirection.InputOutput }
+                                   };
+
+            param[0].Value = LsPropertyID;
+            param[1].Value = LsTermId;
+            param[2].Value = UserID;
+            param[3].Value = LsEventCode;
+            param[4].Value = LsDescription;
+            param[5].Value = mode;
+            try
+            {
+                if (CoreCommon.CONNECTION_STRING == string.Empty)
+                {
+                    CoreCommon.GetConnectionString(ConfigPath);
+                }
+                ds = WebClub.DAL.DataHelper.ExecuteDataset(CoreCommon.CONNECTION_STRING, "clb_settings_fetch_Event_Declaration", param);
+                if (ds.Tables.Count > 0)
+                {
+                    ds.Tables[0].TableName = "events";
+                    mode = Convert.ToString(param[5].Value);
+                    bRetVal = true;
+                }
+                else
+                {
+                    bRetVal = false;
+                }
+            }
+            catch (Exception e)
+            {
+                bRetVal = false;
+                CatchMessage = e.Message;
+            }
+            return bRetVal;
         }
 
         public bool SaveEventRecord(String ConfigPath, String[] LsRecords, ref String ReturnMessage, ref String CatchMessage)

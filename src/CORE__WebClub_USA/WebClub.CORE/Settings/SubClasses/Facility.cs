@@ -323,7 +323,7 @@ namespace WebClub.CORE.Settings
             parArray[0].Value = LsPropertyID;
             parArray[1] = new SqlParameter("@term_id", SqlDbType.NVarChar, 50);
             parArray[1].Value = LsTermId;
-            parArray[2] = new SqlParameter("@term_id", SqlDbType.NVarChar, 6);
+            parArray[2] = new SqlParameter("@user_id", SqlDbType.NVarChar, 6);
             parArray[2].Value = LsUserId;
             parArray[3] = new SqlParameter("@facility_id_input", SqlDbType.NVarChar, 4);
             parArray[3].Value = LsFacilityId;
