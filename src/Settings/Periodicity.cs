@@ -213,7 +213,7 @@ namespace WebClub.CORE.Settings
             SqlParameter[] lsqlParamArr = new SqlParameter[21];
             lsqlParamArr[0] = new SqlParameter("@member_category_id", SqlDbType.NVarChar, 10);
             lsqlParamArr[0].Value = LsCode;
-            lsqlParamArr[1] = new SqlParameter("@member_category_desc", SqlDbType.NChar, 4); 
+            lsqlParamArr[1] = new SqlParameter("@member_category_desc", SqlDbType.NVarChar, 30);
             lsqlParamArr[1].Value = LsDesc;
             lsqlParamArr[2] = new SqlParameter("@dependent_category", SqlDbType.NChar, 1);
             lsqlParamArr[2].Value = LsDepc;

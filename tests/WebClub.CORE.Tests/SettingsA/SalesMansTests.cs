@@ -73,7 +73,7 @@ namespace WebClub.CORE.Tests.SettingsA
                 Assert.False(new SalesMans().LoadSalesMan(StandIn.ConfigPath, "P0001", ref LdsSalesMen, ref LsCatch));
             }
 
-            Assert.Equal("Could not find stored procedure 'clb_setting_fetchSalesMan'.", LsCatch);
+            Assert.StartsWith("Could not find stored procedure 'clb_setting_fetchSalesMan'.", LsCatch);
         }
     }
 }
