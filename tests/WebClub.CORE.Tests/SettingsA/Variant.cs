@@ -25,6 +25,13 @@ namespace WebClub.CORE.Tests.SettingsA
             return new Variant(LsProcedure, "<NewDataSet><Output><return_status>0</return_status><error_code>" + LsErrorCode + "</error_code></Output></NewDataSet>");
         }
 
+        /// <summary>How many calls of a procedure the journal holds so far.</summary>
+        public static int Calls(string LsProcedure)
+        {
+            string LsJournal = Path.Combine(StandIn.Answers, "journal.txt");
+            return File.Exists(LsJournal) ? Array.FindAll(File.ReadAllLines(LsJournal), LsLine => LsLine == "EXEC " + LsProcedure).Length : 0;
+        }
+
         public void Dispose()
         {
             if (LsOriginal == null)
