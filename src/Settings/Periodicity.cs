@@ -237,7 +237,7 @@ namespace WebClub.CORE.Settings
             lsqlParamArr[11].Value = Lsguest_allowed;
             lsqlParamArr[12] = new SqlParameter("@default_life_months", SqlDbType.Int);
             lsqlParamArr[12].Value = Lidefault_life_months;
-            lsqlParamArr[13] = new SqlParameter("@default_life_years", SqlDbType.NChar, 1);
+            lsqlParamArr[13] = new SqlParameter("@default_life_years", SqlDbType.Int);
             lsqlParamArr[13].Value = Lidefault_life_years;
             lsqlParamArr[14] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             lsqlParamArr[14].Value = PropertyID;

@@ -28,6 +28,7 @@ namespace WebClub.CORE.Tests.SettingsA
             LobjPeriodicity.ALLOWED_NO_MEMBERS = 4;
             LobjPeriodicity.CORP_PROFILE_ID = 12;
             LobjPeriodicity.DEFAULT_LIFE_MONTHS = 3;
+            LobjPeriodicity.DEFAULT_LIFE_YEARS = 12;
             Assert.True(LobjPeriodicity.SaveRecord(StandIn.ConfigPath, "P0001", "Q", ref LsReturn, ref LsCatch));
             Assert.Equal("105", LsReturn);
             Assert.Equal("Q", LobjPeriodicity.ID);
@@ -41,6 +42,7 @@ namespace WebClub.CORE.Tests.SettingsA
             Assert.Equal("4", LobjCall["@allowed_no_members"]);
             Assert.Equal("12", LobjCall["@corp_profile_id"]);
             Assert.Equal("3", LobjCall["@default_life_months"]);
+            Assert.Equal("12", LobjCall["@default_life_years"]);
             Assert.Equal("P0001", LobjCall["@property_id"]);
         }
     }
