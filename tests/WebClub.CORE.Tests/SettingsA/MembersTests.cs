@@ -33,5 +33,23 @@ namespace WebClub.CORE.Tests.SettingsA
             Assert.Equal("Life member (old)", LobjCall["@description"]);
             Assert.Equal("2", LobjCall["@link_status_id"]);
         }
+    
+
+        [Fact]
+        public void UserRoleOfTheMasterLoadsItsCodeAndDescription()
+        {
+            Settings.Members LobjMembers = new Settings.Members { ID = 3 };
+            DataSet LdsRole = null;
+            string LsCatch = "";
+
+            using (new Variant("clb_settings_fetchuserrolesdtls", "<NewDataSet><Table><user_role_id>3</user_role_id><user_role_code>ADM</user_role_code><user_role_desc>Administrator</user_role_desc></Table></NewDataSet>"))
+            {
+                Assert.True(LobjMembers.LoadRecords(StandIn.ConfigPath, 1, ref LdsRole, ref LsCatch));
+            }
+
+            Assert.Equal("ADM", LobjMembers.CODE);
+            Assert.Equal("Administrator", LobjMembers.DESCRIPTION);
+            Assert.Equal("3", StandIn.LastCall("clb_settings_fetchuserrolesdtls")["@user_role_id"]);
+        }
     }
 }

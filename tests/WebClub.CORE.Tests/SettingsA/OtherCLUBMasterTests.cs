@@ -27,5 +27,24 @@ namespace WebClub.CORE.Tests.SettingsA
             Assert.Equal("0", LobjCall["@monthly_visits"]);
             Assert.Equal("20", LobjCall["@yearly_visits"]);
         }
+    
+
+        [Fact]
+        public void ClubDocumentIsSavedWithItsValidityAndGetsItsNewSequence()
+        {
+            SaveData LobjDocument = new SaveData { property_id = "P0001", doc_seq_no = 0, doc_category_id = "RECIP", doc_desc = "Reciprocal list", doc_file_path = "recip.pdf", portal_flag = "Y",
+                display_seq_no = 1, valid_from = "2026-12-01", valid_to = "2027-11-30", freeze_status = "N", mode = "I", user_id = "U01" };
+            string LsReturn = "", LsCatch = "", LsNewSeq = "";
+
+            using (new Variant("clb_save_documents", "<NewDataSet><Output><return_status>1</return_status><error_code>105</error_code><new_seq_no>12</new_seq_no></Output></NewDataSet>"))
+            {
+                Assert.True(new OtherCLUBMaster().UpdateRecord(StandIn.ConfigPath, LobjDocument, ref LsReturn, ref LsCatch, ref LsNewSeq));
+            }
+
+            Assert.Equal("12", LsNewSeq);
+            var LobjCall = StandIn.LastCall("clb_save_documents");
+            Assert.Equal("Reciprocal list", LobjCall["@doc_desc"]);
+            Assert.Equal("2027-11-30 00:00:00", LobjCall["@valid_to"]);
+        }
     }
 }

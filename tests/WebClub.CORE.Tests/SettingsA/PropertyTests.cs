@@ -24,6 +24,8 @@ namespace WebClub.CORE.Tests.SettingsA
             Assert.True(LobjProperty.LoadLogo(StandIn.ConfigPath, ref LdsLogo, ref LsCatch));
             Assert.Equal("image/png", LdsLogo.Tables[0].Rows[0]["logo_content_type"]);
             Assert.Equal("P0001", StandIn.LastCall("clb_settings_logo")["@property_id"]);
+            Assert.True(LobjProperty.LoadLogoNullcheck(StandIn.ConfigPath, ref LdsLogo, ref LsCatch, 1));
+            Assert.Equal("1", StandIn.LastCall("ayw_00q_12_03")["@property_id"]);
 
             LobjProperty.COMPANY_LOGO = new byte[] { 0x89, 0x50, 0x4E, 0x47 };
             LobjProperty.IMAGE_TYPE = "image/png";
