@@ -207,8 +207,8 @@ namespace WebClub.CORE.Settings
                     //copy from one folder to another in case of Insert or Edit and delete in case of Delete
                     foreach (var arrayItem in docuploaddata)
                     {
-                        string docTempFolder = HttpContext.Current.Request.PhysicalApplicationPath + "TEMP\\ScannedDocument\\";
-                        string docFolder = HttpContext.Current.Request.PhysicalApplicationPath + "ScannedDocument\\";
+                        string docTempFolder = HttpContext.Current.Request.PhysicalApplicationPath + "TEMP/ScannedDocument/";
+                        string docFolder = HttpContext.Current.Request.PhysicalApplicationPath + "ScannedDocument/";
                         docTempPath = docTempFolder + arrayItem.FILE_NAME;
                         docPath = docFolder + arrayItem.FILE_NAME;
 

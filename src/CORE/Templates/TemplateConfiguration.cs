@@ -150,7 +150,7 @@ namespace WebClub.CORE.Settings
           
                     DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_save_template", SqlParams);
 
-                    if (Convert.ToInt32(SqlParams[6].Value) == 1)
+                    if (Convert.ToInt32(SqlParams[5].Value) == 1)
                     {
                         RetVal = true;
                         LsNewTemplateId = Convert.ToString(SqlParams[7].Value);
@@ -174,7 +174,7 @@ namespace WebClub.CORE.Settings
                         RetVal = false;
                     }
 
-                    ReturnMessage = Convert.ToString(SqlParams[5].Value);
+                    ReturnMessage = Convert.ToString(SqlParams[6].Value);
                 
             }
             catch (Exception ex)

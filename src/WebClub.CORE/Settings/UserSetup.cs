@@ -191,6 +191,12 @@ namespace WebClub.CORE.Settings
             set { LsChain_Id = value; }
         }
 
+        public string COMPANY_ID
+        {
+            get { return LsCompany_Id; }
+            set { LsCompany_Id = value; }
+        }
+
         public string DESIGNATION
         {
             get { return LsDesignation; }

@@ -18,7 +18,7 @@ namespace WebClub.CORE.Settings
         private string LsPropertyID = String.Empty;
         private string LsEmail = String.Empty;
         private string LsCatchMsg = String.Empty;
-        private string LsDateUpdated = String.Empty;
+        private string LsDateUpdated = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         private string LsUserCode = String.Empty;
         private string LsProperty = String.Empty;
         private string LsUserRoleCode = String.Empty;
@@ -288,10 +288,10 @@ namespace WebClub.CORE.Settings
                     {
                         LsCode = Convert.ToString(ds.Tables[0].Rows[0]["user_code"]);
                         LsName = Convert.ToString(ds.Tables[0].Rows[0]["user_name"]);
-                        LsUserRoleCode = Convert.ToString(ds.Tables[0].Rows[0]["user_role_desc"]);
+                        LsUserRoleCode = Convert.ToString(ds.Tables[0].Rows[0]["user_role_code"]);
                         LsContactMobile = Convert.ToString(ds.Tables[0].Rows[0]["mobile"]);
                         LsContactEmail = Convert.ToString(ds.Tables[0].Rows[0]["email"]);
-                        LsDesignation = Convert.ToString(ds.Tables[0].Rows[0]["user_role_desc"]);
+                        LsDesignation = Convert.ToString(ds.Tables[0].Rows[0]["designation"]);
                         LsDefaultPropertyID = Convert.ToString(ds.Tables[0].Rows[0]["default_property_id"]);
                         LcFrozen = Convert.ToChar(ds.Tables[0].Rows[0]["freeze"]);
                     }
@@ -520,7 +520,7 @@ namespace WebClub.CORE.Settings
                 LsMessageCode.Append("045");
             }
 
-            if (LsEmail.Trim() != "" && !ValidateEmailID(LsEmail.Trim()))
+            if (LsContactEmail.Trim() != "" && !ValidateEmailID(LsContactEmail.Trim()))
             {
                 Lo_IsValid = false;
                 if (LsMessageCode.ToString().Trim() != String.Empty)
