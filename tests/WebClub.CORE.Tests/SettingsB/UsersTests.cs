@@ -37,6 +37,13 @@ namespace WebClub.CORE.Tests.SettingsB
             Assert.Equal("Manager", LobjUser.DESIGNATION);
             Assert.Equal("ravi@club.test", LobjUser.CONTACT_EMAIL_ID);
             Assert.Equal('N', LobjUser.FROZEN);
+
+            LobjUser.USER_CODE = "U007";
+            Assert.True(LobjUser.LoadListRecord(StandIn.ConfigPath, "P0001", ref LdsUser, ref LsCatch), LsCatch);
+            Assert.Equal("FOM", LdsUser.Tables["UserRole"].Rows[0]["user_role_code"]);
+            Assert.Equal("Sunrise Club", LdsUser.Tables["PropertyList"].Rows[0]["property_name"]);
+            Assert.Equal("P0001", LdsUser.Tables["MappedPropertyList"].Rows[0]["property_id"]);
+            Assert.Equal("U007", StandIn.LastCall("clb_settings_fetchpropertylist")["@id"]);
         }
 
         [Fact]
