@@ -850,6 +850,7 @@ namespace WebClub.CORE
 
                 DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure,
                                                     "clb_lock_unlock_records", MyParameters);
+                ReturnExit = true;
             }
             catch
             {
@@ -890,7 +891,7 @@ namespace WebClub.CORE
             MyParameters[8].Value = LsMultiple;
 
             MyParameters[9] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
-            MyParameters[9].Value = LsPropertyID;
+            MyParameters[9].Value = PropertyID;
 
             try
             {
@@ -901,6 +902,7 @@ namespace WebClub.CORE
 
                 DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure,
                                                     "clb_lock_records", MyParameters);
+                ReturnExit = true;
             }
             catch
             {

@@ -284,7 +284,7 @@ namespace WebClub.CORE
             string rvalue = null;
             try
             {
-                if (LobjValue != DBNull.Value || LobjValue != null)
+                if (LobjValue != DBNull.Value && LobjValue != null)
                 {
                     rvalue = Convert.ToString(LobjValue).Trim();
                 }
@@ -311,7 +311,7 @@ namespace WebClub.CORE
             string lvalue = "";
             try
             {
-                if (LobjValue != DBNull.Value || LobjValue != null)
+                if (LobjValue != DBNull.Value && LobjValue != null)
                 {
                     if (LobjValue.ToString().Length == 0)
                     {

@@ -42,6 +42,7 @@ namespace WebClub.CORE.Utility
                 string LsForm = "";
 
                 GetSMTPSetting(ref LsSMTPServer, ref LsSMTPPort, ref LsSMTPEnableSsl, ref LsSMTPUserName, ref LsSMTPPassword, ref LsMAILFROM, ref LsMAILSUBJECT, ref LsMAILURL, ref LsMAILBODY, ref LsProduct, ref LsModule, ref LsForm);
+                LsURL = LsMAILURL;
 
                 LsMailFrom = LsMAILFROM;
 

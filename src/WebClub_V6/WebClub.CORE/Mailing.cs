@@ -1168,7 +1168,8 @@ namespace WebClub.CORE
                                         if (LsReceipientMailID.Trim() != string.Empty)
                                         {
                                             LsEmailSubject = "Your Bill For Club " + LsPropertyName;
-                                            if (!SaveInvoiceMail(ConfigPath, LsPropertyID, LsReceipientMailID, LsEmailSubject, "INV", ref ReturnMessage, ref CatchMessage))
+                                            LbReturnValue = SaveInvoiceMail(ConfigPath, LsPropertyID, LsReceipientMailID, LsEmailSubject, "INV", ref ReturnMessage, ref CatchMessage);
+                                            if (!LbReturnValue)
                                             {
                                                 break;
                                             }

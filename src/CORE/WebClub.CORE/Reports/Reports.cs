@@ -134,7 +134,7 @@ namespace WebClub.CORE.Reports
         public bool FetchMemberDirectorySearchParams(string ConfigPath, string PropertyID, ref DataSet ds, ref string CatchMessage)
         {
             bool returnvalue = false;
-            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.Int)};
+            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.NVarChar, 5)};
 
             clsParam[0].Value = PropertyID;
             try
@@ -203,7 +203,7 @@ namespace WebClub.CORE.Reports
         public bool FetchMembershipTypeSearchParams(string ConfigPath, string PropertyID, ref DataSet ds, ref string CatchMessage)
         {
             bool returnvalue = false;
-            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.Int)};
+            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.NVarChar, 5)};
 
             clsParam[0].Value = PropertyID;
             try
@@ -263,7 +263,7 @@ namespace WebClub.CORE.Reports
         public bool FetchMemberRevenueParams(string ConfigPath, string PropertyID, ref DataSet ds, ref string CatchMessage)
         {
             bool returnvalue = false;
-            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.Int)};
+            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.NVarChar, 5)};
 
             clsParam[0].Value = PropertyID;
             try
@@ -340,7 +340,7 @@ namespace WebClub.CORE.Reports
         public bool FetchMembershipRenewalInvoice(string ConfigPath, string PropertyID, ref DataSet ds, ref string CatchMessage)
         {
             bool returnvalue = false;
-            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.Int)};
+            SqlParameter[] clsParam = { new SqlParameter("@property_id", SqlDbType.NVarChar, 5)};
 
             clsParam[0].Value = PropertyID;
             try
