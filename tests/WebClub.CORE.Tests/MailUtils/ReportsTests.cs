@@ -88,7 +88,7 @@ namespace WebClub.CORE.Tests.MailUtils
             Assert.Equal("P0001", StandIn.LastCall("clb_fetchMembershipRenewalInvoiceparameters")["@property_id"]);
 
             Assert.True(LobjReports.FetchRecordsOnLoad(StandIn.ConfigPath, "P0001", "S", "M0001", ref LdsReport, ref LsCatch), LsCatch);
-            Assert.Equal("Asha Rao", LdsReport.Tables["Member"].Rows[0]["name"]);
+            Assert.Equal("Asha Rao", LdsReport.Tables["Member"].Rows[0]["member_name"]);
             Assert.Equal("M0001", StandIn.LastCall("clb_member_RenewalNotificationOnLoad")["@member_id"]);
 
             Assert.True(LobjReports.SaveMembershipRenewalstatusRecord(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch), LsCatch);
