@@ -20,11 +20,11 @@ namespace WebClub.CORE.Tests.MailUtils
             return LobjMailing;
         }
 
-        private static string Today()
+        private static string Regional(DateTime LdtDate)
         {
             CommonFormats LobjFormats = new CommonFormats();
             LobjFormats.SetRegionalFormat();
-            return LobjFormats.PFDateFormat(DateTime.Today, LobjFormats.DateFormat);
+            return LobjFormats.PFDateFormat(LdtDate, LobjFormats.DateFormat);
         }
 
         [Fact]
@@ -40,7 +40,7 @@ namespace WebClub.CORE.Tests.MailUtils
             Assert.Equal("C01", StandIn.LastCall("clb_mail_fetchconfmailcontent")["@server_name"].Trim());
             string LsMail = MailBox.Find("conf.mailutils@club.test", "Membership Confirmation at Sunrise Club, Member ID:M0001, Application Reference:APP01", LdtStart);
             Assert.Contains("club.mailutils@club.test", LsMail);
-            Assert.Contains("<p>" + Today() + "</p>", LsMail);
+            Assert.Contains("<p>" + Regional(DateTime.Today) + "</p>", LsMail);
             Assert.Contains("Dear Ms Asha Rao,", LsMail);
             Assert.Contains("Sunrise Club (Ref. No. APP01) is confirmed. Membership ID: M0001", LsMail);
             Assert.Contains("Life Member</td>", LsMail);
@@ -183,7 +183,7 @@ namespace WebClub.CORE.Tests.MailUtils
             string LsMail = MailBox.Find("status.mailutils@club.test", "Membership Status Update for P0001", LdtStart);
             Assert.Contains("<p>Sunrise Club</p>", LsMail);
             Assert.Contains("These memberships were suspended today.", LsMail);
-            Assert.Contains("<td>M0007</td><td>Dev Joshi</td><td>Life</td><td>98450</td><td>dev@club.test</td><td>01/31/2024</td><td>Active</td><td>Suspended</td>", LsMail);
+            Assert.Contains("<td>M0007</td><td>Dev Joshi</td><td>Life</td><td>98450</td><td>dev@club.test</td><td>" + Regional(new DateTime(2024, 1, 31)) + "</td><td>Active</td><td>Suspended</td>", LsMail);
         }
 
         [Fact]
