@@ -18,7 +18,7 @@ namespace WebClub.CORE.Tests.SettingsB
             string LsCatch = "";
 
             Assert.True(LobjMenu.FetchSubMenu(StandIn.ConfigPath, "P0001", ref LdsSubMenu, ref LsCatch), LsCatch);
-            Assert.Equal("Members", LdsSubMenu.Tables["SubMenu"].Rows[0]["menu_desc"]);
+            Assert.Equal("Member Directory", LdsSubMenu.Tables["SubMenu"].Rows[0]["menu_desc"]);
             Dictionary<string, string> LobjCall = StandIn.LastCall("clb_fetchsubmenu");
             Assert.Equal("MEM", LobjCall["@module_id"]);
             Assert.Equal("U007", LobjCall["@user_code"]);
