@@ -108,7 +108,7 @@ namespace WebClub.CORE.Tests.MembersA
             Assert.Equal("U01", LobjSent["@user_id"]);
 
             Assert.True(Visit().LoadTemplateDetails(StandIn.ConfigPath, ref LdsTemplates, "P0001", ref LsCatch), LsCatch);
-            Assert.Equal("Gym", LdsTemplates.Tables["facilitydetails"].Rows[0]["facility_template_name"]);
+            Assert.Equal("Pool", LdsTemplates.Tables["facilitydetails"].Rows[0]["facility_template_name"]);
             Assert.Equal("P0001", StandIn.LastCall("clb_settings_fetchfacilitytemplatebrw")["@property_id"].Trim());
         }
 

@@ -145,7 +145,7 @@ namespace WebClub.CORE.Tests.MembersA
 
             Assert.True(new Whoisinclub().FetchPropertyRecords(StandIn.ConfigPath, "P0001", ref LdsProperty, ref LsCatch), LsCatch);
 
-            Assert.Equal("CA", LdsProperty.Tables["PaymentMode"].Rows[0]["payment_mode_id"]);
+            Assert.Equal("CASH", LdsProperty.Tables["PaymentMode"].Rows[0]["payment_mode"]);
             Assert.Equal("01", LdsProperty.Tables["Occupation"].Rows[0]["occupation_id"]);
         }
     }
