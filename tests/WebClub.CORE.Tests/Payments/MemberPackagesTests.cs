@@ -112,7 +112,7 @@ namespace WebClub.CORE.Tests.Payments
         [Fact]
         public void FOFlagIsSetForTheReceiptAndTheFOXmlLogged()
         {
-            MemberPackages LobjPkg = new MemberPackages { RECEIPT_NUMBER = "PK-501", FO_TRANSACTION_SEQUENCE_NO = 6, SOURCE = "PKGSALE", DATA = "<fo/>", PROPERTY_ID = "P0001" };
+            MemberPackages LobjPkg = new MemberPackages { RECEIPT_NUMBER = "PK-501", FO_TRANSACTION_SEQUENCE_NO = 6, SOURCE = "PKGSALE", DATA = "<fo/>", PROPERTY_ID = "P0001", BUSINESS_DATE = new DateTime(2026, 12, 9) };
             string LsReturn = "", LsCatch = "";
 
             Assert.True(LobjPkg.UpdateFOTransactionFlag(StandIn.ConfigPath, "P0001", "P0002", ref LsReturn, ref LsCatch));
@@ -122,6 +122,7 @@ namespace WebClub.CORE.Tests.Payments
             Assert.Equal("PK-501", LobjCall["@receipt_no"]);
             Assert.Equal("P0002", LobjCall["@for_property_id"]);
             Assert.Equal("PKGSALE", StandIn.LastCall("clb_profile_FOXMLLog")["@source"]);
+            Assert.Equal("2026-12-09 00:00:00", StandIn.LastCall("clb_profile_FOXMLLog")["@business_date"]);
         }
 
         [Fact]

@@ -267,6 +267,11 @@ namespace WebClub.CORE.Members
       get { return Lsdata; }
       set { Lsdata = value; }
     }
+    public DateTime BUSINESS_DATE
+    {
+      get { return LdtBusinessDate; }
+      set { LdtBusinessDate = value; }
+    }
     public string PROPERTY_ID
     {
       get { return LsPropertyID; }
