@@ -44,5 +44,66 @@ namespace WebClub.CORE.Tests
             Assert.True(LobjLast != null, "no call of " + LsName + " in the journal");
             return LobjLast;
         }
+
+        /// <summary>How many calls of a procedure (of anything at all, when null) the journal holds so far.</summary>
+        public static int Calls(string LsProcedure)
+        {
+            string LsJournal = Path.Combine(Answers, "journal.txt");
+            if (!File.Exists(LsJournal))
+            {
+                return 0;
+            }
+            int LiCalls = 0;
+            foreach (string LsLine in File.ReadAllLines(LsJournal))
+            {
+                if (LsProcedure == null ? LsLine.StartsWith("EXEC ") || LsLine.StartsWith("SQL ") : LsLine.StartsWith("EXEC ") && LsLine.Substring(5).Trim() == LsProcedure)
+                {
+                    LiCalls++;
+                }
+            }
+            return LiCalls;
+        }
+
+        /// <summary>An answer that refuses a save: return_status 0 with the error code.</summary>
+        public static string Refusal(string LsErrorCode)
+        {
+            return "<NewDataSet><Output><error_code>" + LsErrorCode + "</error_code><return_status>0</return_status></Output></NewDataSet>";
+        }
+
+        /// <summary>Runs the job with the procedure answering LsXml (no file at all, i.e. a missing procedure, when null), then puts its answer file back.</summary>
+        public static T WithAnswer<T>(string LsProcedure, string LsXml, Func<T> LobjJob)
+        {
+            string LsFile = Path.Combine(Answers, LsProcedure + ".xml");
+            byte[] LarrOriginal = File.Exists(LsFile) ? File.ReadAllBytes(LsFile) : null;
+            try
+            {
+                if (LsXml == null)
+                {
+                    File.Delete(LsFile);
+                }
+                else
+                {
+                    File.WriteAllText(LsFile, LsXml);
+                }
+                return LobjJob();
+            }
+            finally
+            {
+                if (LarrOriginal == null)
+                {
+                    File.Delete(LsFile);
+                }
+                else
+                {
+                    File.WriteAllBytes(LsFile, LarrOriginal);
+                }
+            }
+        }
+
+        /// <summary>Runs the job with the procedure answering LsXml (no file at all when null), then puts its answer file back.</summary>
+        public static void WithAnswer(string LsProcedure, string LsXml, Action LobjJob)
+        {
+            WithAnswer(LsProcedure, LsXml, () => { LobjJob(); return true; });
+        }
     }
 }

@@ -307,7 +307,7 @@ namespace WebClub.CORE.Tests.Accounting
         [Fact]
         public void DayEndLogInTheWebApplicationRecordsAFailedStatusChangeWithItsReason()
         {
-            string LsResult = Calls.WithAnswer("clb_member_AutoStatusUpdate", Calls.Refusal("Members not found"), () => WebHost.Run(() =>
+            string LsResult = StandIn.WithAnswer("clb_member_AutoStatusUpdate", StandIn.Refusal("Members not found"), () => WebHost.Run(() =>
             {
                 DayEndProcess LobjDayEnd = new DayEndProcess();
                 LobjDayEnd.PROPERTY_ID = "P0001";

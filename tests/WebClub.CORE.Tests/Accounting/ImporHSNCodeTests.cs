@@ -51,7 +51,7 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.Equal("NULL", StandIn.LastCall("clb_others_saveGSTtype")["@xml_GSTtype"]);
 
             LobjHSN.XML_GST_TYPE = "<main><row><gst_type>B2C</gst_type></row></main>";
-            Assert.False(Calls.WithAnswer("clb_others_saveGSTtype", "<NewDataSet><Output><error_code>GST type in use</error_code><return_status>1</return_status></Output></NewDataSet>",
+            Assert.False(StandIn.WithAnswer("clb_others_saveGSTtype", "<NewDataSet><Output><error_code>GST type in use</error_code><return_status>1</return_status></Output></NewDataSet>",
                 () => LobjHSN.StateGSTtypeSave(StandIn.ConfigPath, "P0001", "U01", ref LsReturn, ref LsCatch)));
             Assert.Equal("GST type in use", LsReturn);
             Assert.Equal("<main><row><gst_type>B2C</gst_type></row></main>", StandIn.LastCall("clb_others_saveGSTtype")["@xml_GSTtype"]);

@@ -54,7 +54,7 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.Equal("IRN1201", LobjSent["@cancelled_invoice_irn"]);
             Assert.Equal("GST/24/1201", LobjSent["@gstinvoice_no"]);
 
-            Assert.False(Calls.WithAnswer("clb_update_cancelled_einvoice_info", "<NewDataSet><Output><error_code>Invoice already cancelled</error_code><return_status>1</return_status></Output></NewDataSet>",
+            Assert.False(StandIn.WithAnswer("clb_update_cancelled_einvoice_info", "<NewDataSet><Output><error_code>Invoice already cancelled</error_code><return_status>1</return_status></Output></NewDataSet>",
                 () => new ImportEInvoice().UpdateCancelInfo(StandIn.ConfigPath, "P0001", "IRN1201", "GST/24/1201", ref Lds, ref LsCatch)));
         }
     }

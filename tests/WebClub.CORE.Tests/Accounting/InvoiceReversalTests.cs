@@ -77,7 +77,7 @@ namespace WebClub.CORE.Tests.Accounting
             LarrRows[0].MEMBER_ID = "M0101";
             string LsSeqNo = "", LsReturn = "", LsCatch = "";
 
-            bool LbSaved = Calls.WithAnswer("clb_member_save_Subscription_invoice_reversal", Calls.Refusal("411"),
+            bool LbSaved = StandIn.WithAnswer("clb_member_save_Subscription_invoice_reversal", StandIn.Refusal("411"),
                 () => new InvoiceReversal().SaveInvoiceReversal(StandIn.ConfigPath, "P0001", LarrRows, ref LsSeqNo, ref LsReturn, ref LsCatch));
 
             Assert.False(LbSaved);

@@ -43,7 +43,7 @@ namespace WebClub.CORE.Tests.Accounting
             Invoicing LobjInvoicing = NewRun();
             string LsReturn = "", LsCatch = "";
 
-            bool LbDone = Calls.WithAnswer("clb_accounting_meminvstart",
+            bool LbDone = StandIn.WithAnswer("clb_accounting_meminvstart",
                 "<NewDataSet><Output><err_member_id>M0150</err_member_id><err_prop_name>Sunrise Club</err_prop_name><error_code>129</error_code><return_status>0</return_status></Output></NewDataSet>",
                 () => LobjInvoicing.ProcessMemberInvoicing(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
 
@@ -89,7 +89,7 @@ namespace WebClub.CORE.Tests.Accounting
         [Fact]
         public void InvoicingValidationGivesEachCodeForItsBadFieldWithoutCallingTheProcedure()
         {
-            int LiCalls = Calls.Count("clb_accounting_meminvstart");
+            int LiCalls = StandIn.Calls("clb_accounting_meminvstart");
             string LsReturn, LsCatch = "";
 
             Invoicing LobjNoDate = NewRun();
@@ -111,14 +111,14 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.False(LobjNoStart.ProcessMemberInvoicing(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
             Assert.Equal("130" + CoreCommon.STRING_DIVIDER + "133", LsReturn);
 
-            Assert.Equal(LiCalls, Calls.Count("clb_accounting_meminvstart"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_accounting_meminvstart"));
             Assert.Equal("", LsCatch);
         }
 
         [Fact]
         public void SearchValidationGivesEachDateCodeWithoutCallingTheProcedure()
         {
-            int LiCalls = Calls.Count("clb_accounting_searchinvoice");
+            int LiCalls = StandIn.Calls("clb_accounting_searchinvoice");
             DataSet Lds = new DataSet();
             string LsCatch;
 
@@ -136,7 +136,7 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.False(LobjReversed.SearchInvoice(StandIn.ConfigPath, "P0001", ref Lds, ref LsCatch));
             Assert.Equal("357", LsCatch);
 
-            Assert.Equal(LiCalls, Calls.Count("clb_accounting_searchinvoice"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_accounting_searchinvoice"));
         }
     }
 }

@@ -22,7 +22,7 @@ namespace WebClub.CORE.Tests.Accounting
         [Fact]
         public void BulkSaveOfMappedCodesStopsAtTheLicenceRefusal()
         {
-            int LiCalls = Calls.Count("clb_gl_if_fusion_save");
+            int LiCalls = StandIn.Calls("clb_gl_if_fusion_save");
 
             string LsResult = WebHost.Run(() =>
             {
@@ -35,7 +35,7 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.StartsWith("False|0|", LsResult);
             Assert.Contains("LICENSE", LsResult);
             Assert.Equal("P0001", StandIn.LastCall("clb_login_fetchlicenseinfo")["@property_id"]);
-            Assert.Equal(LiCalls, Calls.Count("clb_gl_if_fusion_save"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_gl_if_fusion_save"));
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace WebClub.CORE.Tests.Accounting
         [Fact]
         public void PostingValidationGivesEachCodeForItsBadFieldWithoutCallingTheProcedure()
         {
-            int LiCalls = Calls.Count("clb_accounting_mempoststart");
+            int LiCalls = StandIn.Calls("clb_accounting_mempoststart");
             DataSet Lds = new DataSet();
             string LsReturn, LsCatch = "";
 
@@ -95,7 +95,7 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.False(LobjNoStart.ProcessMemberPosting(StandIn.ConfigPath, "P0001", ref Lds, ref LsReturn, ref LsCatch));
             Assert.Equal("130", LsReturn);
 
-            Assert.Equal(LiCalls, Calls.Count("clb_accounting_mempoststart"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_accounting_mempoststart"));
             Assert.Equal("", LsCatch);
         }
     }

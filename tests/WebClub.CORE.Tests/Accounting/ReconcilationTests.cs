@@ -29,7 +29,7 @@ namespace WebClub.CORE.Tests.Accounting
             DataSet Lds = new DataSet();
             string LsCatch = "";
 
-            bool LbDone = Calls.WithAnswer("clb_fetch_reconcilation_data", null,
+            bool LbDone = StandIn.WithAnswer("clb_fetch_reconcilation_data", null,
                 () => new Reconcilation().FetchClubTransaction(StandIn.ConfigPath, new DateTime(2024, 3, 1), new DateTime(2024, 3, 5), "GL", "P0001", "D", ref Lds, ref LsCatch));
 
             Assert.False(LbDone);

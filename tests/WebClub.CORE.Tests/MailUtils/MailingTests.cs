@@ -120,23 +120,14 @@ namespace WebClub.CORE.Tests.MailUtils
         [Fact]
         public void InvoiceMailsOfSeveralMembersAreQueuedAndNamesWithoutEmailListed()
         {
-            string LsFile = Path.Combine(StandIn.Answers, "clb_mail_fetchinvoicemailcontent.xml");
-            string LsOriginal = File.ReadAllText(LsFile);
+            string LsOriginal = File.ReadAllText(Path.Combine(StandIn.Answers, "clb_mail_fetchinvoicemailcontent.xml"));
             string LsReturn = "", LsCatch = "";
             InvoiceList[] LarrInvoices = { new InvoiceList { INVOICE_NO = "INV0042", PROPERTY_ID = "P0001" }, new InvoiceList { INVOICE_NO = "INV0043", PROPERTY_ID = "P0001" } };
             Mailing LobjMailing = NewMailing();
-            bool LbQueued;
-            try
-            {
-                File.WriteAllText(LsFile, LsOriginal.Replace("</NewDataSet>",
-                    "  <Table1><member_id>M0002</member_id><name>Kiran Das</name><property_id>P0001</property_id><property_name>Sunrise Club</property_name><email_id>kiran.mailutils@club.test</email_id><address1>2 Hill Road</address1><address2></address2><address3></address3><city>Pune</city><state>MH</state><country>India</country><zip>411002</zip></Table1>\n" +
-                    "  <Table1><member_id>M0003</member_id><name>Neel Shah</name><property_id>P0001</property_id><property_name>Sunrise Club</property_name><email_id></email_id><address1>3 Lake Road</address1><address2></address2><address3></address3><city>Pune</city><state>MH</state><country>India</country><zip>411003</zip></Table1>\n</NewDataSet>"));
-                LbQueued = LobjMailing.GenerateInvoiceMail(StandIn.ConfigPath, "P0001", LarrInvoices, ref LsReturn, ref LsCatch);
-            }
-            finally
-            {
-                File.WriteAllText(LsFile, LsOriginal);
-            }
+            bool LbQueued = StandIn.WithAnswer("clb_mail_fetchinvoicemailcontent", LsOriginal.Replace("</NewDataSet>",
+                "  <Table1><member_id>M0002</member_id><name>Kiran Das</name><property_id>P0001</property_id><property_name>Sunrise Club</property_name><email_id>kiran.mailutils@club.test</email_id><address1>2 Hill Road</address1><address2></address2><address3></address3><city>Pune</city><state>MH</state><country>India</country><zip>411002</zip></Table1>\n" +
+                "  <Table1><member_id>M0003</member_id><name>Neel Shah</name><property_id>P0001</property_id><property_name>Sunrise Club</property_name><email_id></email_id><address1>3 Lake Road</address1><address2></address2><address3></address3><city>Pune</city><state>MH</state><country>India</country><zip>411003</zip></Table1>\n</NewDataSet>"),
+                () => LobjMailing.GenerateInvoiceMail(StandIn.ConfigPath, "P0001", LarrInvoices, ref LsReturn, ref LsCatch));
 
             Assert.True(LbQueued, LsCatch);
             var LobjLog = StandIn.LastCall("clb_mail_saveemaillog");
@@ -193,18 +184,12 @@ namespace WebClub.CORE.Tests.MailUtils
             Assert.False(NewMailing().GenerateInvoiceMail(StandIn.ConfigPath, "P0001", new InvoiceList[0], ref LsReturn, ref LsCatch));
             Assert.Equal("188", LsReturn);
 
-            string LsFile = Path.Combine(StandIn.Answers, "clb_mail_fetchconfmailcontentforInterview.xml");
-            string LsOriginal = File.ReadAllText(LsFile);
+            string LsOriginal = File.ReadAllText(Path.Combine(StandIn.Answers, "clb_mail_fetchconfmailcontentforInterview.xml"));
             LsReturn = "";
-            try
+            StandIn.WithAnswer("clb_mail_fetchconfmailcontentforInterview", LsOriginal.Replace("<mail_server_name>127.0.0.1</mail_server_name>", "<mail_server_name>127.0.0.1</mail_server_name><server_port_no>1</server_port_no>").Replace("<server_port_no>2525</server_port_no>", ""), () =>
             {
-                File.WriteAllText(LsFile, LsOriginal.Replace("<mail_server_name>127.0.0.1</mail_server_name>", "<mail_server_name>127.0.0.1</mail_server_name><server_port_no>1</server_port_no>").Replace("<server_port_no>2525</server_port_no>", ""));
                 Assert.False(NewMailing().GenerateInterviewMail(StandIn.ConfigPath, "12-Mar-2024", ref LsReturn, ref LsCatch));
-            }
-            finally
-            {
-                File.WriteAllText(LsFile, LsOriginal);
-            }
+            });
             Assert.Equal("105", LsReturn);
         }
     }

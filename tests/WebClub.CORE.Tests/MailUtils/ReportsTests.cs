@@ -62,17 +62,10 @@ namespace WebClub.CORE.Tests.MailUtils
             Assert.StartsWith("2024-03-05", LobjCall["@date_business"]);
             Assert.Equal("M", LobjCall["@invoke_flag"]);
 
-            string LsFile = Path.Combine(StandIn.Answers, "clb_MIS_fetchFlashReportdetails.xml");
-            string LsOriginal = File.ReadAllText(LsFile);
-            try
+            StandIn.WithAnswer("clb_MIS_fetchFlashReportdetails", StandIn.Refusal("512"), () =>
             {
-                File.WriteAllText(LsFile, "<NewDataSet><Output><error_code>512</error_code><return_status>0</return_status></Output></NewDataSet>");
                 Assert.False(LobjReports.SaveRecord(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
-            }
-            finally
-            {
-                File.WriteAllText(LsFile, LsOriginal);
-            }
+            });
             Assert.Equal("512", LsReturn);
         }
 

@@ -309,7 +309,7 @@ namespace WebClub.CORE.Tests.MembersA
                 new KeyValuePair<string, Action<Applications>>("676", A => A.DATE_OF_ANNIVERSARY = new DateTime(1980, 5, 1)),
                 new KeyValuePair<string, Action<Applications>>("379", A => A.OCCUPATION = "")
             };
-            long LiMark = Journal.Mark();
+            int LiCalls = StandIn.Calls(null);
             foreach (KeyValuePair<string, Action<Applications>> LobjCase in LobjCases)
             {
                 Applications LobjApp = ValidApplication();
@@ -331,17 +331,17 @@ namespace WebClub.CORE.Tests.MembersA
             LobjCorp.PROPERTY_NAME = "";
             Assert.False(LobjCorp.CreateCorpApplication(StandIn.ConfigPath, "P0001", new[] { new PropertyMembershipTypes { PROPERTY_ID = "P0001", MEMBERSHIP_TYPE = "CORP" } }, FeeDetails("CORP"), ref LsFeeReturn, ref LsFeeCatch));
             Assert.Equal("012", LsFeeReturn);
-            Assert.Equal("", Journal.Since(LiMark));
+            Assert.Equal(LiCalls, StandIn.Calls(null));
         }
 
         [Fact]
         public void SaveRefusedByTheProcedureGivesItsErrorCode()
         {
             string LsReturn = "", LsCatch = "";
-            using (new VariantAnswer("clb_member_appl_create", "<NewDataSet><Output><application_ref></application_ref><profileid>0</profileid><error_code>384</error_code><return_status>0</return_status></Output></NewDataSet>"))
+            StandIn.WithAnswer("clb_member_appl_create", "<NewDataSet><Output><application_ref></application_ref><profileid>0</profileid><error_code>384</error_code><return_status>0</return_status></Output></NewDataSet>", () =>
             {
                 Assert.False(ValidApplication().Create(StandIn.ConfigPath, "P0001", Fees(), FeeDetails("GOLD"), ref LsReturn, ref LsCatch));
-            }
+            });
             Assert.Equal("384", LsReturn);
             Assert.Equal("", LsCatch);
         }

@@ -59,7 +59,8 @@ namespace WebClub.CORE.Tests.MembersA
         [Fact]
         public void DependentAddStopsAtTheLicenceRefusal()
         {
-            long LiMark = Journal.Mark();
+            int LiLicence = StandIn.Calls("clb_login_fetchlicenseinfo");
+            int LiSaves = StandIn.Calls("clb_profile_savedependants");
 
             string LsResult = WebHost.Run(() =>
             {
@@ -80,8 +81,8 @@ namespace WebClub.CORE.Tests.MembersA
 
             Assert.StartsWith("False|", LsResult);
             Assert.NotEqual("False|", LsResult);
-            Assert.Contains("EXEC clb_login_fetchlicenseinfo", Journal.Since(LiMark));
-            Assert.DoesNotContain("clb_profile_savedependants", Journal.Since(LiMark));
+            Assert.True(StandIn.Calls("clb_login_fetchlicenseinfo") > LiLicence);
+            Assert.Equal(LiSaves, StandIn.Calls("clb_profile_savedependants"));
         }
 
         [Fact]

@@ -129,13 +129,13 @@ namespace WebClub.CORE.Tests.MembersA
             DataSet LdsGate = null;
             string LsName = "", LsCatch = "", LsReasons = "", LsCheckedIn = "", LsMemberId = "";
 
-            using (new VariantAnswer("clb_profile_memberGateOperation", "<NewDataSet><Table><member_id>M9999</member_id></Table>"
+            StandIn.WithAnswer("clb_profile_memberGateOperation", "<NewDataSet><Table><member_id>M9999</member_id></Table>"
                 + "<Table1><reason>Membership suspended</reason><error_code>701</error_code><member_id>M9999</member_id><member_name>Old Member</member_name></Table1>"
                 + "<Table2><cheked_in>N</cheked_in><guest_adult_charges>0</guest_adult_charges><guest_youth_charges>0</guest_youth_charges><guest_child_charges>0</guest_child_charges>"
-                + "<adult_age>18</adult_age><youth_age>12</youth_age><child_age>5</child_age></Table2></NewDataSet>"))
+                + "<adult_age>18</adult_age><youth_age>12</youth_age><child_age>5</child_age></Table2></NewDataSet>", () =>
             {
                 Assert.False(LobjGate.ValidateMember(StandIn.ConfigPath, ref LdsGate, ref LsName, ref LsCatch, ref LsReasons, ref LsCheckedIn, ref LsMemberId));
-            }
+            });
             Assert.Equal("701", LsCatch);
             Assert.Equal("Membership suspended", LsReasons);
         }
@@ -176,7 +176,7 @@ namespace WebClub.CORE.Tests.MembersA
                 new KeyValuePair<string, Action<GateOperation>>("380", G => G.ANNUAL_INCOME = 0),
                 new KeyValuePair<string, Action<GateOperation>>("381", G => G.NET_WORTH = 0)
             };
-            long LiMark = Journal.Mark();
+            int LiCalls = StandIn.Calls(null);
             foreach (KeyValuePair<string, Action<GateOperation>> LobjCase in LobjCases)
             {
                 GateOperation LobjGate = ValidApplication("I");
@@ -197,7 +197,7 @@ namespace WebClub.CORE.Tests.MembersA
             Assert.Equal("018", LsOtherReturn);
             Assert.False(ValidApplication("I").Create(StandIn.ConfigPath, "P0001", new[] { new FeeCalculationParams { PROPERTY_ID = "P0001" } }, FeeDetails(), ref LsOtherReturn, ref LsOtherCatch));
             Assert.Equal("019", LsOtherReturn);
-            Assert.Equal("", Journal.Since(LiMark));
+            Assert.Equal(LiCalls, StandIn.Calls(null));
         }
     }
 }

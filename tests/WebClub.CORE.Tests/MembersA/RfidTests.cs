@@ -46,10 +46,8 @@ namespace WebClub.CORE.Tests.MembersA
             Assert.Equal("E2003412AB01", LsCard);
             Assert.Equal("E2003412AB01", StandIn.LastCall("clb_read_rfid_to_profile")["@rfid_card_no"]);
 
-            string LsRefusal;
-            using (new VariantAnswer("clb_read_rfid_to_profile", "<NewDataSet><Output><error_code>1</error_code><return_status>Not linked</return_status></Output></NewDataSet>"))
-            {
-                LsRefusal = WebHost.Run(() =>
+            string LsRefusal = StandIn.WithAnswer("clb_read_rfid_to_profile", "<NewDataSet><Output><error_code>1</error_code><return_status>Not linked</return_status></Output></NewDataSet>", () =>
+                WebHost.Run(() =>
                 {
                     SessionVariables.RfidTerminalId = "T01";
                     SessionVariables.RfidBaseURL = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("WEBCLUB_RFID_PORT") ?? "14349") + "/";
@@ -62,8 +60,7 @@ namespace WebClub.CORE.Tests.MembersA
                     {
                         return ex.Message;
                     }
-                });
-            }
+                }));
             Assert.Equal("This Card is not linked with any Member", LsRefusal);
         }
     }

@@ -100,10 +100,10 @@ namespace WebClub.CORE.Tests.MembersA
         public void CheckOutRefusedByTheProcedureGivesItsMessage()
         {
             string LsReturn = "", LsCatch = "";
-            using (new VariantAnswer("clb_cancelcheckin_or_checkout", "<NewDataSet><Output><error_code>Already checked out</error_code><return_status>0</return_status></Output></NewDataSet>"))
+            StandIn.WithAnswer("clb_cancelcheckin_or_checkout", StandIn.Refusal("Already checked out"), () =>
             {
                 Assert.False(CheckOut().SaveRecord(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
-            }
+            });
             Assert.Equal("Already checked out", LsReturn);
             Assert.Equal("", LsCatch);
         }

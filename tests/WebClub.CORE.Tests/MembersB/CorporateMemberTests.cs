@@ -44,8 +44,8 @@ namespace WebClub.CORE.Tests.MembersB
         [Fact]
         public void CreateAndUpdateStopAtTheLicenceRefusal()
         {
-            int LiCreate = Answer.Calls("clb_member_corporate_create");
-            int LiUpdate = Answer.Calls("clb_member_corporate_Update");
+            int LiCreate = StandIn.Calls("clb_member_corporate_create");
+            int LiUpdate = StandIn.Calls("clb_member_corporate_Update");
 
             string LsResult = WebHost.Run(() =>
             {
@@ -64,8 +64,8 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("False", LarrParts[2]);
             Assert.Contains("LICENSE", LarrParts[1]);
             Assert.Equal(LarrParts[1], LarrParts[3]);
-            Assert.Equal(LiCreate, Answer.Calls("clb_member_corporate_create"));
-            Assert.Equal(LiUpdate, Answer.Calls("clb_member_corporate_Update"));
+            Assert.Equal(LiCreate, StandIn.Calls("clb_member_corporate_create"));
+            Assert.Equal(LiUpdate, StandIn.Calls("clb_member_corporate_Update"));
         }
 
         [Fact]

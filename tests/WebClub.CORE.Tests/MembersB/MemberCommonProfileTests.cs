@@ -185,7 +185,7 @@ namespace WebClub.CORE.Tests.MembersB
         public void SocialMediaNotesAndIdentityValidatorsRefuseEachBadField()
         {
             string LsReturn = "", LsCatch = "";
-            int LiCalls = Answer.Calls("clb_profile_savesocialmedia") + Answer.Calls("clb_profile_saveNotes") + Answer.Calls("clb_profile_saveIdentification");
+            int LiCalls = StandIn.Calls("clb_profile_savesocialmedia") + StandIn.Calls("clb_profile_saveNotes") + StandIn.Calls("clb_profile_saveIdentification");
             MemberCommon LobjCommon = Profile();
             LobjCommon.SOCIAL_MEDIA_ID = "asha.rao";
             Assert.False(LobjCommon.SaveProfileSocialmedia(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
@@ -203,7 +203,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("401", Identity(LobjIdentity => LobjIdentity.DOC_VALIED_UPTO = new DateTime(2019, 1, 1)));
             Assert.Equal("690", Identity(LobjIdentity => { LobjIdentity.DOC_ISSUE_DATE = DateTime.Today.AddDays(1); LobjIdentity.DOC_VALIED_UPTO = DateTime.Today.AddDays(9); }));
             Assert.Equal("082", Identity(LobjIdentity => LobjIdentity.COUNTRY_ID = ""));
-            Assert.Equal(LiCalls, Answer.Calls("clb_profile_savesocialmedia") + Answer.Calls("clb_profile_saveNotes") + Answer.Calls("clb_profile_saveIdentification"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_profile_savesocialmedia") + StandIn.Calls("clb_profile_saveNotes") + StandIn.Calls("clb_profile_saveIdentification"));
         }
 
         private static string Identity(Action<MemberCommon> LobjBreak)

@@ -38,13 +38,13 @@ namespace WebClub.CORE.Tests.MembersB
         [Fact]
         public void MemberViewValidatorRefusesEachBadField()
         {
-            int LiCalls = Answer.Calls("clb_profile_updatememberview");
+            int LiCalls = StandIn.Calls("clb_profile_updatememberview");
             Assert.Equal("376", UpdateView(LobjCommon => LobjCommon.ADDRESS_1 = " "));
             Assert.Equal("377", UpdateView(LobjCommon => LobjCommon.CONTACT_NUMBER = ""));
             Assert.Equal("045", UpdateView(LobjCommon => LobjCommon.EMAIL_ID = ""));
             Assert.Equal("363", UpdateView(LobjCommon => LobjCommon.EMAIL_ID = "asha.club"));
             Assert.Equal("376|377|045", UpdateView(LobjCommon => { LobjCommon.ADDRESS_1 = ""; LobjCommon.CONTACT_NUMBER = ""; LobjCommon.EMAIL_ID = ""; }));
-            Assert.Equal(LiCalls, Answer.Calls("clb_profile_updatememberview"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_profile_updatememberview"));
         }
 
         private static string UpdateView(Action<MemberCommon> LobjBreak)
@@ -137,7 +137,7 @@ namespace WebClub.CORE.Tests.MembersB
         public void WebServiceLogRefusedOrWithReversedDatesAnswersItsResponseCode()
         {
             string LsResult = "";
-            Answer.With("clb_ws_log", Answer.Refusal("143"), () => LsResult = WebHost.Run(() =>
+            StandIn.WithAnswer("clb_ws_log", StandIn.Refusal("143"), () => LsResult = WebHost.Run(() =>
             {
                 MemberCommon LobjCommon = new MemberCommon();
                 LobjCommon.SOURCE_ID = "APP";

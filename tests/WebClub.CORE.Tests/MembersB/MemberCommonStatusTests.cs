@@ -21,7 +21,7 @@ namespace WebClub.CORE.Tests.MembersB
         [Fact]
         public void StatusChangeStopsAtTheLicenceRefusal()
         {
-            int LiCalls = Answer.Calls("clb_profile_saveMemberStatus");
+            int LiCalls = StandIn.Calls("clb_profile_saveMemberStatus");
 
             string LsResult = WebHost.Run(() =>
             {
@@ -36,7 +36,7 @@ namespace WebClub.CORE.Tests.MembersB
             string[] LarrParts = LsResult.Split('\n');
             Assert.Equal("False", LarrParts[0]);
             Assert.Contains("LICENSE", LarrParts[1]);
-            Assert.Equal(LiCalls, Answer.Calls("clb_profile_saveMemberStatus"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_profile_saveMemberStatus"));
         }
 
         [Fact]
@@ -95,7 +95,7 @@ namespace WebClub.CORE.Tests.MembersB
 
             FeeRefund LobjFee = new FeeRefund();
             LobjFee.PROPERTY_ID = "P0001";
-            Answer.With("clb_profile_CancelMemberStatus", Answer.Refusal("402"), () =>
+            StandIn.WithAnswer("clb_profile_CancelMemberStatus", StandIn.Refusal("402"), () =>
                 Assert.False(LobjCommon.CancelMemberStatus(StandIn.ConfigPath, "P0001", "05Mar2026", new[] { LobjFee }, ref LsReturn, ref LdsOut, ref LsCatch)));
             Assert.Equal("402", LsReturn);
         }

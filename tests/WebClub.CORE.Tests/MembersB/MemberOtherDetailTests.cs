@@ -11,7 +11,7 @@ namespace WebClub.CORE.Tests.MembersB
         [Fact]
         public void DirectDebitSetupAndCardsBulkSaveStopAtTheLicenceRefusal()
         {
-            int LiCalls = Answer.Calls("clb_SaveDIDRSetup") + Answer.Calls("clb_FetchDIDRSetup") + Answer.Calls("clb_SaveBulkCreditCards");
+            int LiCalls = StandIn.Calls("clb_SaveDIDRSetup") + StandIn.Calls("clb_FetchDIDRSetup") + StandIn.Calls("clb_SaveBulkCreditCards");
 
             string LsResult = WebHost.Run(() =>
             {
@@ -33,7 +33,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Contains("LICENSE", LarrParts[1]);
             Assert.Equal(LarrParts[1], LarrParts[3]);
             Assert.Equal(LarrParts[1], LarrParts[5]);
-            Assert.Equal(LiCalls, Answer.Calls("clb_SaveDIDRSetup") + Answer.Calls("clb_FetchDIDRSetup") + Answer.Calls("clb_SaveBulkCreditCards"));
+            Assert.Equal(LiCalls, StandIn.Calls("clb_SaveDIDRSetup") + StandIn.Calls("clb_FetchDIDRSetup") + StandIn.Calls("clb_SaveBulkCreditCards"));
         }
 
         [Fact]
@@ -71,10 +71,10 @@ namespace WebClub.CORE.Tests.MembersB
             DataSet LdsList = null;
             string LsReturn = "", LsCatch = "";
 
-            Answer.Missing("clb_member_outstanding_invoice", () =>
+            StandIn.WithAnswer("clb_member_outstanding_invoice", null, () =>
                 Assert.False(new MemberOtherDetail().FetchPostProcess(StandIn.ConfigPath, "P0001", "U01", "CC", "05Mar2026", "28Feb2026", "AD02", ref LdsList, ref LsReturn, ref LsCatch)));
 
-            Assert.StartsWith(Answer.NotFound("clb_member_outstanding_invoice"), LsCatch);
+            Assert.StartsWith("Could not find stored procedure 'clb_member_outstanding_invoice'.", LsCatch);
         }
     }
 }

@@ -65,7 +65,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("<main><row><member_id>M1001</member_id></row></main>", StandIn.LastCall("clb_save_membership_renewals")["@xml_Renewal"]);
             Assert.Equal("001", LsReturn);
 
-            Answer.With("clb_save_membership_renewals", Answer.Refusal("611"), () =>
+            StandIn.WithAnswer("clb_save_membership_renewals", StandIn.Refusal("611"), () =>
                 Assert.False(LobjRenewal.SaveRecord(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch)));
             Assert.Equal("611", LsReturn);
         }

@@ -85,9 +85,9 @@ namespace WebClub.CORE.Tests.MembersB
         [Fact]
         public void CreateUpdateAndImportStopAtTheLicenceRefusal()
         {
-            int LiCreate = Answer.Calls("clb_member_individual_create");
-            int LiUpdate = Answer.Calls("clb_member_individual_update");
-            int LiImport = Answer.Calls("clb_member_data_import");
+            int LiCreate = StandIn.Calls("clb_member_individual_create");
+            int LiUpdate = StandIn.Calls("clb_member_individual_update");
+            int LiImport = StandIn.Calls("clb_member_data_import");
 
             string LsResult = WebHost.Run(() =>
             {
@@ -111,9 +111,9 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Contains("LICENSE", LarrParts[1]);
             Assert.Equal(LarrParts[1], LarrParts[3]);
             Assert.Equal(LarrParts[1], LarrParts[5]);
-            Assert.Equal(LiCreate, Answer.Calls("clb_member_individual_create"));
-            Assert.Equal(LiUpdate, Answer.Calls("clb_member_individual_update"));
-            Assert.Equal(LiImport, Answer.Calls("clb_member_data_import"));
+            Assert.Equal(LiCreate, StandIn.Calls("clb_member_individual_create"));
+            Assert.Equal(LiUpdate, StandIn.Calls("clb_member_individual_update"));
+            Assert.Equal(LiImport, StandIn.Calls("clb_member_data_import"));
         }
 
         [Fact]
@@ -225,7 +225,7 @@ namespace WebClub.CORE.Tests.MembersB
             DataSet LdsRefund = null;
             string LsReturn = "";
 
-            Answer.With("clb_resign_refundamount", "<NewDataSet><Output><error_code>512</error_code></Output></NewDataSet>", () =>
+            StandIn.WithAnswer("clb_resign_refundamount", "<NewDataSet><Output><error_code>512</error_code></Output></NewDataSet>", () =>
                 Assert.False(LobjMember.FetchResignationRefund(StandIn.ConfigPath, "31Mar2026", "P0001", ref LdsRefund, ref LsReturn)));
 
             Assert.Equal("512", LsReturn);
@@ -314,13 +314,13 @@ namespace WebClub.CORE.Tests.MembersB
             Member LobjMember = new Member();
             string LsReturn = "", LsCatch = "";
 
-            Answer.With("clb_profile_updatemember_ar_id", Answer.Refusal("417"), () =>
+            StandIn.WithAnswer("clb_profile_updatemember_ar_id", StandIn.Refusal("417"), () =>
                 Assert.False(LobjMember.UpdateMemberARID(StandIn.ConfigPath, "P0001", "AR501", "ACTV", "U01", ref LsReturn, ref LsCatch)));
             Assert.Equal("417", LsReturn);
 
-            Answer.Missing("clb_profile_updatemember_ar_id", () =>
+            StandIn.WithAnswer("clb_profile_updatemember_ar_id", null, () =>
                 Assert.False(LobjMember.UpdateMemberARID(StandIn.ConfigPath, "P0001", "AR501", "ACTV", "U01", ref LsReturn, ref LsCatch)));
-            Assert.StartsWith(Answer.NotFound("clb_profile_updatemember_ar_id"), LsCatch);
+            Assert.StartsWith("Could not find stored procedure 'clb_profile_updatemember_ar_id'.", LsCatch);
         }
 
         [Fact]

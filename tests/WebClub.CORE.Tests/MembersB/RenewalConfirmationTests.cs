@@ -73,7 +73,7 @@ namespace WebClub.CORE.Tests.MembersB
             LobjRow.MEMBER_ID = "M1001";
             string LsSeq = "", LsReturn = "", LsCatch = "";
 
-            Answer.With("clb_member_saveRenewalConfirmation", Answer.Refusal("533"), () =>
+            StandIn.WithAnswer("clb_member_saveRenewalConfirmation", StandIn.Refusal("533"), () =>
                 Assert.False(Confirmations().SaveRecord(StandIn.ConfigPath, "P0001", new[] { LobjRow }, ref LsSeq, ref LsReturn, ref LsCatch)));
 
             Assert.Equal("533", LsReturn);

@@ -118,13 +118,13 @@ namespace WebClub.CORE.Tests.MembersB
             RenewalNotification LobjNotices = Notices();
             string LsReturn = "", LsCatch = "";
 
-            Answer.With("clb_member_saveRenewalNotification", Answer.Refusal("530"), () =>
+            StandIn.WithAnswer("clb_member_saveRenewalNotification", StandIn.Refusal("530"), () =>
                 Assert.False(LobjNotices.SaveRecord(StandIn.ConfigPath, "P0001", new[] { Row("M1001", "1") }, ref LsReturn, ref LsCatch)));
             Assert.Equal("530", LsReturn);
 
-            Answer.Missing("clb_member_saveEmail_RenewalNotification", () =>
+            StandIn.WithAnswer("clb_member_saveEmail_RenewalNotification", null, () =>
                 Assert.False(LobjNotices.SaveEmailRecord(StandIn.ConfigPath, "P0001", new[] { Row("M1001", "1") }, ref LsReturn, ref LsCatch)));
-            Assert.StartsWith(Answer.NotFound("clb_member_saveEmail_RenewalNotification"), LsCatch);
+            Assert.StartsWith("Could not find stored procedure 'clb_member_saveEmail_RenewalNotification'.", LsCatch);
         }
     }
 }

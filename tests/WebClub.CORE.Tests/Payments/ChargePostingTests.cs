@@ -130,9 +130,9 @@ namespace WebClub.CORE.Tests.Payments
 
             Assert.Equal(3, LsResult.Split('#').Length);
             Assert.All(LsResult.Split('#'), LsOne => Assert.Matches("^False:.*LICENSE", LsOne));
-            Assert.False(Answers.Called("clb_SaveChargePosting"));
-            Assert.False(Answers.Called("clb_SaveSecurityPosting"));
-            Assert.False(Answers.Called("clb_SaveBulkChargePosting"));
+            Assert.Equal(0, StandIn.Calls("clb_SaveChargePosting"));
+            Assert.Equal(0, StandIn.Calls("clb_SaveSecurityPosting"));
+            Assert.Equal(0, StandIn.Calls("clb_SaveBulkChargePosting"));
         }
 
         [Fact]
@@ -208,12 +208,12 @@ namespace WebClub.CORE.Tests.Payments
             ChargePosting LobjPay = CashPayment();
             PaymentDetails[] LarrFees = { new PaymentDetails { PROPERTY_ID = "P0001", FEE_TYPE = "SUBS" } };
             string LsReturn = "", LsCatch = "";
-            Answers.With("clb_profile_savePayments", Answers.Refusal("508"), () =>
+            StandIn.WithAnswer("clb_profile_savePayments", StandIn.Refusal("508"), () =>
                 Assert.False(LobjPay.SaveMemPayment(StandIn.ConfigPath, "P0001", LarrFees, ref LsReturn, ref LsCatch)));
             Assert.Equal("508", LsReturn);
 
             DataSet LdsData = new DataSet();
-            Answers.With("clb_FetchNonInvoicedData", null, () =>
+            StandIn.WithAnswer("clb_FetchNonInvoicedData", null, () =>
                 Assert.False(LobjPay.FetchNonInvoicedData(StandIn.ConfigPath, ref LdsData, ref LsReturn, ref LsCatch)));
             Assert.StartsWith("Could not find stored procedure 'clb_FetchNonInvoicedData'.", LsCatch);
         }

@@ -178,7 +178,7 @@ namespace WebClub.CORE.Tests.Payments
             MemberPackages LobjSale = CashSale();
             string LsReturn = "", LsCatch = "";
 
-            Answers.With("clb_profile_savepackage_payments", Answers.Refusal("671"), () =>
+            StandIn.WithAnswer("clb_profile_savepackage_payments", StandIn.Refusal("671"), () =>
                 Assert.False(LobjSale.SavePackageSales(StandIn.ConfigPath, "P0001", new[] { Dates(11, 11) }, "N", "N", ref LsReturn, ref LsCatch)));
 
             Assert.Equal("671", LsReturn);
@@ -196,7 +196,7 @@ namespace WebClub.CORE.Tests.Payments
             Assert.True(LobjSale.ValidateMemberPackageusageDates(StandIn.ConfigPath, "P0001", LarrUsage, ref LdsUsage, ref LsReturn, ref LsCatch));
             Assert.Equal("<main><ok>Y</ok></main>", LobjSale.XML_USAGE_DATES);
 
-            Answers.With("clb_profile_fetchPackageUsage", "<NewDataSet><Output><xml_usage_dates></xml_usage_dates></Output></NewDataSet>", () =>
+            StandIn.WithAnswer("clb_profile_fetchPackageUsage", "<NewDataSet><Output><xml_usage_dates></xml_usage_dates></Output></NewDataSet>", () =>
                 Assert.False(LobjSale.ValidateMemberPackageusageDates(StandIn.ConfigPath, "P0001", LarrUsage, ref LdsUsage, ref LsReturn, ref LsCatch)));
         }
     }

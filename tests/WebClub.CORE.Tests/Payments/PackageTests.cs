@@ -143,7 +143,7 @@ namespace WebClub.CORE.Tests.Payments
             });
 
             Assert.Matches("^False:.*LICENSE", LsResult);
-            Assert.False(Answers.Called("clb_bulk_member_package_sel"));
+            Assert.Equal(0, StandIn.Calls("clb_bulk_member_package_sel"));
         }
 
         [Fact]

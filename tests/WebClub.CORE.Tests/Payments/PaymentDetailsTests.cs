@@ -141,7 +141,7 @@ namespace WebClub.CORE.Tests.Payments
             });
 
             Assert.Matches("^False:.*LICENSE", LsResult);
-            Assert.False(Answers.Called("clb_SavePayments"));
+            Assert.Equal(0, StandIn.Calls("clb_SavePayments"));
         }
 
         [Fact]

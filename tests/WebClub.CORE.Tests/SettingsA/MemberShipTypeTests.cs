@@ -146,10 +146,10 @@ namespace WebClub.CORE.Tests.SettingsA
 
             Assert.True(LobjType.CheckDuplicate(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
             Assert.Equal("Life", StandIn.LastCall("clb_settings_Membershiptype_CheckDuplicate")["@desc"]);
-            using (Variant.Refusal("clb_settings_Membershiptype_CheckDuplicate", "010"))
+            StandIn.WithAnswer("clb_settings_Membershiptype_CheckDuplicate", StandIn.Refusal("010"), () =>
             {
                 Assert.False(LobjType.CheckDuplicate(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
-            }
+            });
             Assert.Equal("010", LsReturn);
 
             LsReturn = "";

@@ -42,10 +42,10 @@ namespace WebClub.CORE.Tests.SettingsA
             DataSet LdsRole = null;
             string LsCatch = "";
 
-            using (new Variant("clb_settings_fetchuserrolesdtls", "<NewDataSet><Table><user_role_id>3</user_role_id><user_role_code>ADM</user_role_code><user_role_desc>Administrator</user_role_desc></Table></NewDataSet>"))
+            StandIn.WithAnswer("clb_settings_fetchuserrolesdtls", "<NewDataSet><Table><user_role_id>3</user_role_id><user_role_code>ADM</user_role_code><user_role_desc>Administrator</user_role_desc></Table></NewDataSet>", () =>
             {
                 Assert.True(LobjMembers.LoadRecords(StandIn.ConfigPath, 1, ref LdsRole, ref LsCatch));
-            }
+            });
 
             Assert.Equal("ADM", LobjMembers.CODE);
             Assert.Equal("Administrator", LobjMembers.DESCRIPTION);

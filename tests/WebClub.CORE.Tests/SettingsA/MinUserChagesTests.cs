@@ -18,10 +18,10 @@ namespace WebClub.CORE.Tests.SettingsA
             Assert.Equal("1500.00", LdsMuc.Tables["MucDetails"].Rows[0]["muc_amount"]);
             Assert.Equal("LIFE", StandIn.LastCall("clb_fetch_MUC")["@membership_type"]);
 
-            using (new Variant("clb_members_applicationbrwonload", "<NewDataSet><Table><status>A</status></Table><Table1><membership_type>LIFE</membership_type></Table1></NewDataSet>"))
+            StandIn.WithAnswer("clb_members_applicationbrwonload", "<NewDataSet><Table><status>A</status></Table><Table1><membership_type>LIFE</membership_type></Table1></NewDataSet>", () =>
             {
                 Assert.True(LobjMuc.FetchBrowserRecordsOnLoad(StandIn.ConfigPath, "P0001", ref LdsBrowse, ref LsCatch));
-            }
+            });
             Assert.Equal("LIFE", LdsBrowse.Tables["Membershiptype"].Rows[0]["membership_type"]);
 
             LobjMuc.MUC_AMOUNT = "1750.50";

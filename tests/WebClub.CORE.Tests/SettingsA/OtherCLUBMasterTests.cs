@@ -36,10 +36,10 @@ namespace WebClub.CORE.Tests.SettingsA
                 display_seq_no = 1, valid_from = "2026-12-01", valid_to = "2027-11-30", freeze_status = "N", mode = "I", user_id = "U01" };
             string LsReturn = "", LsCatch = "", LsNewSeq = "";
 
-            using (new Variant("clb_save_documents", "<NewDataSet><Output><return_status>1</return_status><error_code>105</error_code><new_seq_no>12</new_seq_no></Output></NewDataSet>"))
+            StandIn.WithAnswer("clb_save_documents", "<NewDataSet><Output><return_status>1</return_status><error_code>105</error_code><new_seq_no>12</new_seq_no></Output></NewDataSet>", () =>
             {
                 Assert.True(new OtherCLUBMaster().UpdateRecord(StandIn.ConfigPath, LobjDocument, ref LsReturn, ref LsCatch, ref LsNewSeq));
-            }
+            });
 
             Assert.Equal("12", LsNewSeq);
             var LobjCall = StandIn.LastCall("clb_save_documents");

@@ -54,10 +54,10 @@ namespace WebClub.CORE.Tests.SettingsA
         public void SaveRefusedByTheProcedureReturnsFalseWithItsErrorCode()
         {
             string LsReturn = "", LsCatch = "";
-            using (Variant.Refusal("clb_settings_saveSalesMan", "041"))
+            StandIn.WithAnswer("clb_settings_saveSalesMan", StandIn.Refusal("041"), () =>
             {
                 Assert.False(new SalesMans().SaveRecord(StandIn.ConfigPath, "P0001", new[] { new SalesMansList { CODE = "S01", DESC = "Ravi Kumar", MODE = "I" } }, ref LsReturn, ref LsCatch));
-            }
+            });
 
             Assert.Equal("041", LsReturn);
             Assert.Equal("", LsCatch);
@@ -68,10 +68,10 @@ namespace WebClub.CORE.Tests.SettingsA
         {
             DataSet LdsSalesMen = null;
             string LsCatch = "";
-            using (new Variant("clb_setting_fetchSalesMan", null))
+            StandIn.WithAnswer("clb_setting_fetchSalesMan", null, () =>
             {
                 Assert.False(new SalesMans().LoadSalesMan(StandIn.ConfigPath, "P0001", ref LdsSalesMen, ref LsCatch));
-            }
+            });
 
             Assert.StartsWith("Could not find stored procedure 'clb_setting_fetchSalesMan'.", LsCatch);
         }

@@ -7,9 +7,9 @@ namespace WebClub.CORE.Tests.SettingsA
     {
         private static string Refusal(System.Func<string> LobjSave, string LsProcedure)
         {
-            int LiBefore = Variant.Calls(LsProcedure);
+            int LiBefore = StandIn.Calls(LsProcedure);
             string LsReturn = LobjSave();
-            Assert.Equal(LiBefore, Variant.Calls(LsProcedure));
+            Assert.Equal(LiBefore, StandIn.Calls(LsProcedure));
             return LsReturn;
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using WebClub.CORE.Settings;
 using Xunit;
 
@@ -36,22 +35,14 @@ namespace WebClub.CORE.Tests.SettingsB
         [Fact]
         public void UserRoleSaveRefusedByTheProcedureReturnsItsErrorCode()
         {
-            string LsAnswer = Path.Combine(StandIn.Answers, "clb_settings_saveuserrolesdtls.xml");
-            string LsOriginal = File.ReadAllText(LsAnswer);
             UserRoles LobjRoles = new UserRoles();
             LobjRoles.CODE = "FOM";
             LobjRoles.NAME = "Front office manager";
             string LsReturn = "", LsCatch = "";
-            try
+            StandIn.WithAnswer("clb_settings_saveuserrolesdtls", StandIn.Refusal("DUPL"), () =>
             {
-                File.WriteAllText(LsAnswer, "<NewDataSet><Output><error_code>DUPL</error_code><return_status>0</return_status></Output></NewDataSet>");
-
                 Assert.False(LobjRoles.SaveRecord(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
-            }
-            finally
-            {
-                File.WriteAllText(LsAnswer, LsOriginal);
-            }
+            });
             Assert.Equal("DUPL", LsReturn);
             Assert.Equal("", LsCatch);
         }
