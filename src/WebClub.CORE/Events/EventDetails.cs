@@ -364,10 +364,10 @@ namespace WebClub.CORE.Events
             myparams[0] = new SqlParameter("@event_name", SqlDbType.NVarChar, 30);
             myparams[0].Value = LsEventName;
 
-            myparams[1] = new SqlParameter("@from_date", SqlDbType.NVarChar, 10);
+            myparams[1] = new SqlParameter("@from_date", SqlDbType.DateTime);
             myparams[1].Value = LdFromDate;
 
-            myparams[2] = new SqlParameter("@to_date", SqlDbType.NVarChar, 10);
+            myparams[2] = new SqlParameter("@to_date", SqlDbType.DateTime);
             myparams[2].Value = LdToDate;
 
             myparams[3] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
@@ -486,7 +486,7 @@ namespace WebClub.CORE.Events
                 myparams[1] = new SqlParameter("@mode", SqlDbType.NVarChar, 2);
                 myparams[1].Value = LsMode;
 
-                myparams[2] = new SqlParameter("@event_id", SqlDbType.Int);
+                myparams[2] = new SqlParameter("@event_id", SqlDbType.NVarChar, 10);
                 myparams[2].Value = LsEventId;
 
                 myparams[3] = new SqlParameter("@event_name", SqlDbType.NVarChar, 60);
