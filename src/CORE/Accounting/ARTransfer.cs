@@ -141,7 +141,7 @@ namespace WebClub.CORE.Accounting
             else { SqlParams[5].Value = LdtToDt; }
 
             SqlParams[6] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5); SqlParams[6].Value = LsPropertyID;
-            SqlParams[7] = new SqlParameter("@invoice_no", SqlDbType.NVarChar,5); SqlParams[7].Value = LsInvoiceNo;
+            SqlParams[7] = new SqlParameter("@invoice_no", SqlDbType.NVarChar,30); SqlParams[7].Value = LsInvoiceNo;
             
             try
             {

@@ -264,7 +264,7 @@ namespace WebClub.CORE.Members
             SpParam[0] = new SqlParameter("@property_id", SqlDbType.NChar, 5); SpParam[0].Value = LsPropertyID;
             SpParam[1] = new SqlParameter("@remarks", SqlDbType.NVarChar); SpParam[1].Value = CONF_REFUSAL_REMARKS;
             SpParam[2] = new SqlParameter("@hdr_seq_no", SqlDbType.BigInt); SpParam[2].Value = HEADER_SEQ_NO;
-            SpParam[3] = new SqlParameter("@member_id", SqlDbType.NVarChar, 10); SpParam[3].Value = MEMBER_ID;
+            SpParam[3] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20); SpParam[3].Value = MEMBER_ID;
             SpParam[4] = new SqlParameter("@error_code", SqlDbType.NVarChar, 10); SpParam[4].Direction = ParameterDirection.Output;
             SpParam[5] = new SqlParameter("@return_status", SqlDbType.Int);SpParam[5].Direction = ParameterDirection.Output;
 

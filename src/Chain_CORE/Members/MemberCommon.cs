@@ -84,7 +84,7 @@ namespace WebClub.CORE.Members
                                       new SqlParameter("@profile_id", SqlDbType.Int),
                                       new SqlParameter("@social_media_type", SqlDbType.NChar,8),
                                       new SqlParameter("@user_code", SqlDbType.NVarChar,4),
-                                      new SqlParameter("@menu_id", SqlDbType.NVarChar,5),
+                                      new SqlParameter("@menu_id", SqlDbType.NVarChar,10),
                                       new SqlParameter("@property_id", SqlDbType.NVarChar,5),
                                       new SqlParameter("@term_id", SqlDbType.NVarChar,50),
                 new SqlParameter("@error_code", SqlDbType.VarChar,255),

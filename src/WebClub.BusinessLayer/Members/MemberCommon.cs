@@ -569,6 +569,10 @@ namespace WebClub.CORE.Members
             {
                 Arguments[3].Value = DBNull.Value;
             }
+            else
+            {
+                Arguments[3].Value = LdtBusinessDate;
+            }
 
             try
             {

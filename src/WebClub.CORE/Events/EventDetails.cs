@@ -410,7 +410,7 @@ namespace WebClub.CORE.Events
 
             SqlParameter[] myparams = new SqlParameter[3];
 
-            myparams[0] = new SqlParameter("@event_id", SqlDbType.NVarChar, 4);
+            myparams[0] = new SqlParameter("@event_id", SqlDbType.NVarChar, 10);
             myparams[0].Value = LsEventId;
 
             myparams[1] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);

@@ -12,6 +12,7 @@ namespace WebClub.CORE.Tests.Accounting
         {
             ARTransfer LobjTransfer = new ARTransfer();
             LobjTransfer.CHARGE = "SUB";
+            LobjTransfer.INVOICENO = 1234567;
             DataSet Lds = new DataSet();
             string LsReturn = "", LsCatch = "";
 
@@ -23,6 +24,7 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.Equal("SUB", LobjSent["@charge_code"]);
             Assert.Equal("NULL", LobjSent["@tranfrmdt"]);
             Assert.Equal("P0001", LobjSent["@property_id"]);
+            Assert.Equal("1234567", LobjSent["@invoice_no"]);
         }
 
         [Fact]

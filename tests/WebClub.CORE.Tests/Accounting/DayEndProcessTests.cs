@@ -80,10 +80,12 @@ namespace WebClub.CORE.Tests.Accounting
         [Fact]
         public void SubscriptionPostingRunsAutomaticallyAndSucceedsOnStatusZero()
         {
+            DayEndProcess LobjDayEnd = NewDayEnd();
             string LsReturn = "", LsCatch = "";
 
-            Assert.True(NewDayEnd().ProcessSubscriptionPosting(StandIn.ConfigPath, ref LsReturn, ref LsCatch), LsCatch);
+            Assert.True(LobjDayEnd.ProcessSubscriptionPosting(StandIn.ConfigPath, ref LsReturn, ref LsCatch), LsCatch);
             Assert.Equal("Subscriptions posted", LsReturn);
+            Assert.Equal("4501", LobjDayEnd.SEQ_NO);
             Dictionary<string, string> LobjSent = StandIn.LastCall("clb_AutoProcessMemberSubscriptionPosting");
             Assert.Equal("Y", LobjSent["@is_auto"]);
             Assert.Equal("DAYEND", LobjSent["@menu_id"]);
@@ -142,13 +144,14 @@ namespace WebClub.CORE.Tests.Accounting
             Assert.Contains("<name_last><![CDATA[Rao]]></name_last><name_first><![CDATA[Asha]]></name_first><title><![CDATA[Ms]]></title><date_arrive><![CDATA[5Mar2024]]></date_arrive>", LsSent);
             Assert.EndsWith("<vat_number><![CDATA[]]></vat_number></row_acct_dtl>\\n</ACCOUNTDETAILS></ARPOSTING>", LsSent);
 
+            Lds.Tables["GuestLedgerdata"].Rows[0]["remarks"] = "Mar & Apr";
             Assert.True(LobjDayEnd.GenerateARGLXML(Lds, LsCatch, ref LsReturn));
             LobjDayEnd.DATA = LobjDayEnd.GUESTLEDGERPOSTINGXML;
             Assert.True(LobjDayEnd.FO_XML_LOG(StandIn.ConfigPath));
             Assert.Equal("<GUESTLEDGER><row><ar_date><![CDATA[ 5Mar2024]]></ar_date><ar_trans_type>INV</ar_trans_type><ar_doc_no>1201</ar_doc_no><ar_id>AR77</ar_id>"
                 + "<seq_no><![CDATA[31]]></seq_no><account_id>AC5</account_id><date_business><![CDATA[ 5Mar2024]]></date_business><date_system><![CDATA[ 5Mar2024]]></date_system>"
-                + "<shifts><![CDATA[1]]></shifts><user_id>U01</user_id><charge_code>SUB</charge_code><reference>M0101</reference><amount>1500.00</amount><fx_code><![CDATA[INR]]></fx_code>"
-                + "<amount_fx>1500.00</amount_fx><folio_no>F1</folio_no><trans_type>C</trans_type><remarks>Mar</remarks><xfr_remarks></xfr_remarks><trans_seq_no>9001</trans_seq_no>"
+                + "<shifts><![CDATA[1]]></shifts><user_id>U01</user_id><charge_code>SUB</charge_code><reference><![CDATA[M0101]]></reference><amount>1500.00</amount><fx_code><![CDATA[INR]]></fx_code>"
+                + "<amount_fx>1500.00</amount_fx><folio_no>F1</folio_no><trans_type>C</trans_type><remarks><![CDATA[Mar & Apr]]></remarks><xfr_remarks><![CDATA[]]></xfr_remarks><trans_seq_no>9001</trans_seq_no>"
                 + "<main_chrgcd_seq_no>31</main_chrgcd_seq_no><manual_room_rate>N</manual_room_rate><rate>1500.00</rate><quantity>1</quantity><unit_of_measure>NOS</unit_of_measure>"
                 + "<invoice_no>1201</invoice_no><property_id>P0001</property_id></row></GUESTLEDGER>", StandIn.LastCall("clb_profile_FOXMLLog")["@data"]);
 

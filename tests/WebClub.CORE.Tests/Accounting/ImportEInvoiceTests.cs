@@ -15,7 +15,7 @@ namespace WebClub.CORE.Tests.Accounting
             {
                 LdtRows.Columns.Add(LsColumn);
             }
-            LdtRows.Rows.Add("P0001", "ACK9", "IRN1201", "2024-03-05", "SIG", "QR", "", "GST/24/1201", "2024-03-05", "");
+            LdtRows.Rows.Add("P0001", "ACK9", "IRN1201", "2024-03-05", "SIG", "QR", "", "GST/24/1201", "2024-03-05", "{\"BuyerDtls\":{\"LglNm\":\"Nair & Co\"}}");
             string LsReturn = "", LsCatch = "";
 
             Assert.True(new ImportEInvoice().SaveRecord(StandIn.ConfigPath, LdtRows, "P0001", "U01", ref LsReturn, ref LsCatch), LsCatch);
@@ -23,9 +23,9 @@ namespace WebClub.CORE.Tests.Accounting
             Dictionary<string, string> LobjSent = StandIn.LastCall("clb_update_einvoice");
             Assert.Equal("U01", LobjSent["@user_code"]);
             Assert.Equal("<Table><Row><property_id>P0001</property_id><trans_seq_no></trans_seq_no><success_flag></success_flag><ack_no>ACK9</ack_no><irn_no>IRN1201</irn_no>"
-                + "<irn_date>2024-03-05</irn_date><signed_irn_no>SIG</signed_irn_no><qr_code>QR</qr_code><qr_image></qr_image><status_flag></status_flag>"
+                + "<irn_date>2024-03-05</irn_date><signed_irn_no><![CDATA[SIG]]></signed_irn_no><qr_code><![CDATA[QR]]></qr_code><qr_image></qr_image><status_flag></status_flag>"
                 + "<gst_invoice_no>GST/24/1201</gst_invoice_no><gst_invoice_date>2024-03-05</gst_invoice_date><status_error_code></status_error_code>"
-                + "<status_error_message></status_error_message><status_error_source></status_error_source><einvoice_data_cleartax></einvoice_data_cleartax><row_id>1</row_id></Row></Table>", LobjSent["@xml_Data"]);
+                + "<status_error_message></status_error_message><status_error_source></status_error_source><einvoice_data_cleartax><![CDATA[{\"BuyerDtls\":{\"LglNm\":\"Nair & Co\"}}]]></einvoice_data_cleartax><row_id>1</row_id></Row></Table>", LobjSent["@xml_Data"]);
         }
 
         [Fact]
@@ -47,11 +47,11 @@ namespace WebClub.CORE.Tests.Accounting
         public void CancellationSucceedsOnReturnStatusZeroAndNotOtherwise()
         {
             DataSet Lds = new DataSet();
-            string LsCatch = "";
+            string LsCatch = "", LsIrn = "9f3c1e2d4b5a69788796a5b4c3d2e1f00f1e2d3c4b5a69788796a5b4c3d2e1f0";
 
-            Assert.True(new ImportEInvoice().UpdateCancelInfo(StandIn.ConfigPath, "P0001", "IRN1201", "GST/24/1201", ref Lds, ref LsCatch), LsCatch);
+            Assert.True(new ImportEInvoice().UpdateCancelInfo(StandIn.ConfigPath, "P0001", LsIrn, "GST/24/1201", ref Lds, ref LsCatch), LsCatch);
             Dictionary<string, string> LobjSent = StandIn.LastCall("clb_update_cancelled_einvoice_info");
-            Assert.Equal("IRN1201", LobjSent["@cancelled_invoice_irn"]);
+            Assert.Equal(LsIrn, LobjSent["@cancelled_invoice_irn"]);
             Assert.Equal("GST/24/1201", LobjSent["@gstinvoice_no"]);
 
             Assert.False(StandIn.WithAnswer("clb_update_cancelled_einvoice_info", "<NewDataSet><Output><error_code>Invoice already cancelled</error_code><return_status>1</return_status></Output></NewDataSet>",

@@ -37,7 +37,7 @@ namespace WebClub.CORE.Tests.Events
         [Fact]
         public void LoadFillsTheEventsFields()
         {
-            EventDetails LobjEvent = new EventDetails { EVENTID = "7", TERM_ID = "T01" };
+            EventDetails LobjEvent = new EventDetails { EVENTID = "12045", TERM_ID = "T01" };
             DataSet LdsEvent = null;
             string LsCatch = "";
 
@@ -52,7 +52,7 @@ namespace WebClub.CORE.Tests.Events
             Assert.Equal("gala.html", LobjEvent.MailTemp);
             Assert.Equal("N", LobjEvent.FREEZE);
             var LobjCall = StandIn.LastCall("clb_Events_fetchEventdtls");
-            Assert.Equal("7", LobjCall["@event_id"]);
+            Assert.Equal("12045", LobjCall["@event_id"]);
             Assert.Equal("T01", LobjCall["@term_id"]);
         }
 

@@ -16,7 +16,8 @@ namespace WebClub.CORE.Tests.MembersA
             LobjGuest.DATE_OF_VISIT = new DateTime(2024, 3, 5);
             LobjGuest.NO_OF_GUEST = 1;
             LobjGuest.MENU_ID = "MGUEST";
-            LobjGuest.FACILITY_AND_RESTAURANTS = "GYM";
+            LobjGuest.FACILITY_AND_RESTAURANTS = "F";
+            LobjGuest.FACILITY_ID = "SWIM";
             LobjGuest.USER_ID = "U01";
             return LobjGuest;
         }
@@ -36,7 +37,8 @@ namespace WebClub.CORE.Tests.MembersA
             Dictionary<string, string> LobjSent = StandIn.LastCall("clb_save_guest_entry");
             Assert.Equal("M1201", LobjSent["@member_id"].Trim());
             Assert.Equal("1", LobjSent["@no_of_guest"]);
-            Assert.Equal("GYM", LobjSent["@facility_id"].Trim());
+            Assert.Equal("F", LobjSent["@facility_restaurant_others"]);
+            Assert.Equal("SWIM", LobjSent["@facility_id"]);
             Assert.Contains("<row_id>1</row_id><mode>A</mode><name_of_guest><![CDATA[Ravi <R&D>]]></name_of_guest>", LobjSent["@xml_guest"]);
             Assert.Contains("<charge_amount><![CDATA[200]]></charge_amount>", LobjSent["@xml_guest"]);
         }
@@ -128,6 +130,8 @@ namespace WebClub.CORE.Tests.MembersA
             Assert.Equal("<main><dependent><row><row_id>1</row_id><checked><![CDATA[1]]></checked><dependent_id><![CDATA[D1]]></dependent_id>"
                 + "<dependent_name><![CDATA[Mira Rao]]></dependent_name><relation><![CDATA[DAU]]></relation></row></dependent></main>", LobjSent["@xml_dependent"]);
             Assert.Equal("IN", LobjSent["@action"]);
+            Assert.Equal("F", LobjSent["@facility_restaurant_others"]);
+            Assert.Equal("SWIM", LobjSent["@facility_id"]);
         }
 
         [Fact]

@@ -48,8 +48,10 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("asha.rao", LobjCall["@social_media_id"]);
             Assert.Equal("T-17", LobjCall["@term_id"]);
 
+            LobjCommon.MENU_ID = "MNU219";
             Assert.True(LobjCommon.DeleteSocialmedia(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch), LsCatch);
             Assert.Equal("FB", StandIn.LastCall("clb_profile_deleteSocialmedia")["@social_media_type"].Trim());
+            Assert.Equal("MNU219", StandIn.LastCall("clb_profile_deleteSocialmedia")["@menu_id"]);
         }
 
         [Fact]

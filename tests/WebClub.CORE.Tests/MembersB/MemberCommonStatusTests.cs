@@ -124,6 +124,10 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("U02", LobjCall["@frozen_by"]);
             Assert.Equal("FRZN", LdsLog.Tables["BrowserList"].Rows[0]["status_id"]);
             Assert.Equal("A", StandIn.LastCall("clb_member_fetchStatusLogList")["@LsStatusListRange"]);
+
+            StandIn.WithAnswer("clb_save_membership_status_log", StandIn.Refusal("AB09"), () =>
+                Assert.False(LobjCommon.SaveMemberAbsStatus(StandIn.ConfigPath, "U02", ref LsReturn, ref LsCatch)));
+            Assert.Equal("AB09", LsReturn);
         }
 
         [Fact]
@@ -151,7 +155,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.True(LobjCommon.UpdateMemberARID(StandIn.ConfigPath, "P0001", "AR501", "ACTV", "U01", ref LsReturn, ref LsCatch), LsCatch);
             Assert.True(LobjCommon.GetXmlForARID(StandIn.ConfigPath, 501, "M1001", "U01", ref LsReturn, ref LdsXml, ref LsCatch, "P0001"), LsCatch);
 
-            Assert.Equal("", StandIn.LastCall("clb_profile_updatemember_ar_id")["@membership_status"]);
+            Assert.Equal("ACTV", StandIn.LastCall("clb_profile_updatemember_ar_id")["@membership_status"]);
             Assert.Equal("AR501", StandIn.LastCall("clb_profile_updatemember_ar_id")["@ar_id"]);
             Assert.Equal("<ar>", LdsXml.Tables[0].Rows[0]["xml"]);
         }

@@ -92,6 +92,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.True(LobjCommon.LoadDiscount(StandIn.ConfigPath, "P0001", ref LdsDiscount, ref LsCatch), LsCatch);
             Assert.True(LobjCommon.LoadMemRate(StandIn.ConfigPath, "P0001", ref LdsRate, ref LsCatch), LsCatch);
             Assert.True(LobjCommon.LoadDependent(StandIn.ConfigPath, "P0001", ref LdsDependent, ref LsCatch), LsCatch);
+            LobjCommon.BUSINESS_DATE = new DateTime(2025, 3, 14);
             Assert.True(LobjCommon.LoadFacility(StandIn.ConfigPath, "P0001", ref LdsFacility, ref LsCatch), LsCatch);
             Assert.True(LobjCommon.LoadMemVisit(StandIn.ConfigPath, "P0001", ref LdsVisit, ref LsCatch), LsCatch);
             Assert.True(LobjCommon.AmountChargeDetails(StandIn.ConfigPath, "P0001", ref LdsCharges, ref LsCatch), LsCatch);
@@ -102,6 +103,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("3", LdsVisit.Tables["Visits"].Rows[0]["visits"]);
             Assert.Equal("1250.00", LdsCharges.Tables["amountChargeDetails"].Rows[0]["amount"]);
             Assert.Equal("FO", StandIn.LastCall("clb_profile_memberviewFacilitydtls")["@dept_code"]);
+            Assert.Equal("2025-03-14 00:00:00", StandIn.LastCall("clb_profile_memberviewFacilitydtls")["@business_date"]);
             Assert.Equal("M1001", StandIn.LastCall("clb_fetch_memberchargedetails")["@member_id"]);
         }
 

@@ -121,6 +121,7 @@ namespace WebClub.CORE.Tests.MembersB
         {
             MemberRenewal LobjRenewal = Renewal();
             LobjRenewal.CONF_REFUSAL_REMARKS = "Member asked for more time to pay";
+            LobjRenewal.MEMBER_ID = "RBX-17731-02";
             string LsReturn = "", LsCatch = "";
 
             Assert.True(LobjRenewal.SaveRenewalRemarks(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch), LsCatch);
@@ -128,6 +129,7 @@ namespace WebClub.CORE.Tests.MembersB
             Dictionary<string, string> LobjCall = StandIn.LastCall("clb_save_membership_renewal_remarks");
             Assert.Equal("Member asked for more time to pay", LobjCall["@remarks"]);
             Assert.Equal("12", LobjCall["@hdr_seq_no"]);
+            Assert.Equal("RBX-17731-02", LobjCall["@member_id"]);
         }
 
         [Fact]

@@ -128,7 +128,7 @@ namespace WebClub.CORE.Tests.Payments
         [Fact]
         public void ReversalLoadsTheSaleAndSavesTheCancelledQuantity()
         {
-            MemberPackages LobjRev = new MemberPackages { MEMBER_ID = "M1004", PACKAGE_ID = "GYM", PRICING_ID = 1, PACKAGE_USAGE_SEQUENCE = 8, USER_CODE = "U04", RECEIPT_NUMBER = "PK-501" };
+            MemberPackages LobjRev = new MemberPackages { MEMBER_ID = "RBX-17731-02", PACKAGE_ID = "GYM", PRICING_ID = 1, PACKAGE_USAGE_SEQUENCE = 8, USER_CODE = "U04", RECEIPT_NUMBER = "PK-501" };
             DataSet LdsRev = new DataSet();
             string LsReturn = "", LsCatch = "";
 
@@ -142,6 +142,7 @@ namespace WebClub.CORE.Tests.Payments
             Assert.Equal("8", LobjCall["@package_user_seq"]);
             Assert.Equal("1", LobjCall["@cancel_quantity"]);
             Assert.Equal("1500", LobjCall["@rate"]);
+            Assert.Equal("RBX-17731-02", LobjCall["@member_id"]);
         }
 
         [Fact]

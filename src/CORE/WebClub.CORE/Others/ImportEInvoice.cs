@@ -176,8 +176,8 @@ namespace WebClub.CORE.Others
                         LsXml.Append("<ack_no>" + Convert.ToString(row["irn_ack_no"]) + "</ack_no>");
                         LsXml.Append("<irn_no>" + Convert.ToString(row["irn_no"]) + "</irn_no>");
                         LsXml.Append("<irn_date>" + Convert.ToString(row["irn_date"]) + "</irn_date>");
-                        LsXml.Append("<signed_irn_no>" + Convert.ToString(row["signed_irn_no"]) + "</signed_irn_no>");
-                        LsXml.Append("<qr_code>" + Convert.ToString(row["qr_code"]) + "</qr_code>");
+                        LsXml.Append("<signed_irn_no><![CDATA[" + Convert.ToString(row["signed_irn_no"]) + "]]></signed_irn_no>");
+                        LsXml.Append("<qr_code><![CDATA[" + Convert.ToString(row["qr_code"]) + "]]></qr_code>");
                         LsXml.Append("<qr_image>" + Convert.ToString(row["qr_image"]) + "</qr_image>");
                         LsXml.Append("<status_flag></status_flag>");
                         LsXml.Append("<gst_invoice_no>" + Convert.ToString(row["gst_invoice_no"]) + "</gst_invoice_no>");
@@ -185,7 +185,7 @@ namespace WebClub.CORE.Others
                         LsXml.Append("<status_error_code></status_error_code>");
                         LsXml.Append("<status_error_message></status_error_message>");
                         LsXml.Append("<status_error_source></status_error_source>");
-                        LsXml.Append("<einvoice_data_cleartax>" + Convert.ToString(row["einvoice_data_cleartax"]) + "</einvoice_data_cleartax>");
+                        LsXml.Append("<einvoice_data_cleartax><![CDATA[" + Convert.ToString(row["einvoice_data_cleartax"]) + "]]></einvoice_data_cleartax>");
                         LsXml.Append("<row_id>" + Convert.ToString(rowid) + "</row_id>");
                         LsXml.Append("</Row>");
                         rowid++;
@@ -265,7 +265,7 @@ namespace WebClub.CORE.Others
             {
                 SqlParameter[] Param ={
                         new SqlParameter ("@property_id",SqlDbType.NVarChar,5),
-                        new SqlParameter ("@cancelled_invoice_irn",SqlDbType.NVarChar,20),
+                        new SqlParameter ("@cancelled_invoice_irn",SqlDbType.NVarChar,64),
                         new SqlParameter ("@gstinvoice_no",SqlDbType.NVarChar,20),                        new SqlParameter ("@error_code", SqlDbType.NVarChar,255),
                         new SqlParameter ("@return_status" ,SqlDbType.Int) };
 

@@ -287,6 +287,7 @@ namespace WebClub.CORE.Members
                 }
 
                 DataHelper.ExecuteDataset(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_save_membership_status_log", parameters);
+                returnMessage = Convert.ToString(parameters[9].Value);
 
                 return Convert.ToInt32(parameters[10].Value) == 1; //return status, if 1 success
 
@@ -574,7 +575,7 @@ namespace WebClub.CORE.Members
             LsSqlParam[2].Value = PropertyID;
 
             LsSqlParam[3] = new SqlParameter("@membership_status", SqlDbType.NVarChar, 4);
-            LsSqlParam[3].Value = "";
+            LsSqlParam[3].Value = LsStatus;
 
             LsSqlParam[4] = new SqlParameter("@UserId", SqlDbType.NVarChar, 5);
             LsSqlParam[4].Value = LsUserId;

@@ -1542,7 +1542,7 @@ namespace WebClub.CORE.Members
 
         SqlParameter[] paramArray = new SqlParameter[15];
 
-        paramArray[0] = new SqlParameter("@member_id", SqlDbType.NVarChar, 10);
+        paramArray[0] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20);
         paramArray[0].Value = LsMemberID.Trim();
 
         paramArray[1] = new SqlParameter("@property_id", SqlDbType.NChar, 5);

@@ -896,7 +896,10 @@ namespace WebClub.CORE.Others
                     }
                     DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_AutoProcessMemberSubscriptionPosting", Losparadayendgeneratebills);
                     if (Convert.ToInt32(Losparadayendgeneratebills[7].Value) == 0)
+                    {
                         Ldbretains_status = true;
+                        LsSeqNo = Convert.ToString(Losparadayendgeneratebills[5].Value);
+                    }
                     else
                     {
                         DayEndLog(this, LsPropertyID, LsUser_id, 1, "Subscription Posting - Member Ledger ", 1, " SP- clb_AutoProcessMemberSubscriptionPosting, "
@@ -1396,14 +1399,14 @@ namespace WebClub.CORE.Others
                     LsXml.Append("<shifts><![CDATA[" + Convert.ToString(ldrpostingdata["shifts"]) + "]]></shifts>");
                     LsXml.Append("<user_id>" + Convert.ToString(ldrpostingdata["user_id"]) + "</user_id>");
                     LsXml.Append("<charge_code>" + Convert.ToString(ldrpostingdata["charge_code"]) + "</charge_code>");
-                    LsXml.Append("<reference>" + Convert.ToString(ldrpostingdata["reference"]) + "</reference>");
+                    LsXml.Append("<reference><![CDATA[" + Convert.ToString(ldrpostingdata["reference"]) + "]]></reference>");
                     LsXml.Append("<amount>" + Convert.ToString(ldrpostingdata["amount"]) + "</amount>");
                     LsXml.Append("<fx_code><![CDATA[" + Convert.ToString(ldrpostingdata["fx_code"]) + "]]></fx_code>");
                     LsXml.Append("<amount_fx>" + Convert.ToString(ldrpostingdata["amount_fx"]) + "</amount_fx>");
                     LsXml.Append("<folio_no>" + Convert.ToString(ldrpostingdata["folio_no"]) + "</folio_no>");
                     LsXml.Append("<trans_type>" + Convert.ToString(ldrpostingdata["trans_category"]) + "</trans_type>");
-                    LsXml.Append("<remarks>" + Convert.ToString(ldrpostingdata["remarks"]) + "</remarks>");
-                    LsXml.Append("<xfr_remarks>" + Convert.ToString(ldrpostingdata["xfr_remarks"]) + "</xfr_remarks>");
+                    LsXml.Append("<remarks><![CDATA[" + Convert.ToString(ldrpostingdata["remarks"]) + "]]></remarks>");
+                    LsXml.Append("<xfr_remarks><![CDATA[" + Convert.ToString(ldrpostingdata["xfr_remarks"]) + "]]></xfr_remarks>");
                     LsXml.Append("<trans_seq_no>" + Convert.ToString(ldrpostingdata["trans_seq_no"]) + "</trans_seq_no>");
                     LsXml.Append("<main_chrgcd_seq_no>" + Convert.ToString(ldrpostingdata["main_chrgcd_seq_no"]) + "</main_chrgcd_seq_no>");
                     LsXml.Append("<manual_room_rate>" + Convert.ToString(ldrpostingdata["manual_room_rate"]) + "</manual_room_rate>");

@@ -643,8 +643,8 @@ namespace WebClub.CORE.Members
             }
             paramArray[3].Value = Convert.ToInt32(LsNoOfGuest);
             paramArray[4].Value = LsMenuId;
-            paramArray[5].Value = "";
-            paramArray[6].Value = LsFacilityRestaurantOthers;
+            paramArray[5].Value = LsFacilityRestaurantOthers;
+            paramArray[6].Value = LsFacilityId;
             paramArray[7].Value = LsSpecialFlag;
             paramArray[8].Value = LsUserID;
             paramArray[9].Value = LsXML;
@@ -1258,8 +1258,8 @@ namespace WebClub.CORE.Members
                 }
                 paramArray[3].Value = Convert.ToInt32(LsNoOfGuest);
                 paramArray[4].Value = LsMenuId;
-                paramArray[5].Value = "";
-                paramArray[6].Value = LsFacilityRestaurantOthers;
+                paramArray[5].Value = LsFacilityRestaurantOthers;
+                paramArray[6].Value = LsFacilityId;
                 paramArray[7].Value = LsUserID;
                 paramArray[8].Value = LsXML;
                 paramArray[9].Value = LsXMLDependent;
