@@ -382,8 +382,8 @@ namespace WebClub.CORE.Accounting
                         if (ArrObj[Liindex].MEMBER_ID != "")
                         {
                             XMLBuffer.Append("<row>");
-                            XMLBuffer.Append("<mem_id>" + Convert.ToString(ArrObj[Liindex].MEMBER_ID) + "</mem_id>");
-                            XMLBuffer.Append("<seq_id>" + Convert.ToString(ArrObj[Liindex].NTFCTNO) + "</seq_id>");
+                            XMLBuffer.Append("<mem_id>" + System.Security.SecurityElement.Escape(Convert.ToString(ArrObj[Liindex].MEMBER_ID)) + "</mem_id>");
+                            XMLBuffer.Append("<seq_id>" + System.Security.SecurityElement.Escape(Convert.ToString(ArrObj[Liindex].NTFCTNO)) + "</seq_id>");
                             XMLBuffer.Append("<row_id>" + Convert.ToString(Liindex + 1) + "</row_id>");
                             XMLBuffer.Append("</row>");
                         }
