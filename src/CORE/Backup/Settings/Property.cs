@@ -770,11 +770,10 @@ namespace WebClub.CORE.Settings
         {
             byte[] imgbyte = (Byte[])LogoImage;
             LbtCompanyLogo = imgbyte;
-            using (MemoryStream mStream = new MemoryStream(imgbyte, 0, imgbyte.Length))
-            {
-                mStream.Write(imgbyte, 0, imgbyte.Length);
-                LimgLogo = Image.FromStream(mStream, true);
-            }
+            MemoryStream mStream = new MemoryStream(imgbyte, 0, imgbyte.Length);
+            mStream.Write(imgbyte, 0, imgbyte.Length);
+            mStream.Position = 0;
+            LimgLogo = Image.FromStream(mStream, true);
         }
 
         public byte[] ReadImageFile(string strPath)
