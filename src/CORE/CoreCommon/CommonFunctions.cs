@@ -521,10 +521,10 @@ namespace WebClub.CORE
             MyParameter[0].Value = "ChargeCode";
 
             MyParameter[1] = new SqlParameter("@from_date", SqlDbType.NVarChar, 15);
-            MyParameter[1].Value = new DateTime(2024,06,01).ToString("dd/MM/yyyy"); 
+            MyParameter[1].Value = System.Data.SqlTypes.SqlDateTime.MinValue.Value.ToString("dd/MM/yyyy"); 
 
             MyParameter[2] = new SqlParameter("@to_date", SqlDbType.NVarChar, 15);
-            MyParameter[2].Value = new DateTime(2024, 07, 15).ToString("dd/MM/yyyy"); 
+            MyParameter[2].Value = System.Data.SqlTypes.SqlDateTime.MaxValue.Value.ToString("dd/MM/yyyy"); 
 
             MyParameter[3] = new SqlParameter("@property_id", SqlDbType.NChar, 5);
             MyParameter[3].Value = LsPropertyID;
