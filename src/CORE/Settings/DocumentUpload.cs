@@ -223,12 +223,10 @@ namespace WebClub.CORE.Settings
                             if (arrayItem.MODE == "U" && arrayItem.DELETE_FLAG != "D")
                             {
                                 File.Copy(docTempPath, docPath, true);
-                                File.Delete(docTempPath);
                             }
                             if (arrayItem.MODE == "I")
                             {
                                 File.Copy(docTempPath, docPath, true);
-                                File.Delete(docTempPath);
                             }
                         }
                         else
@@ -238,16 +236,23 @@ namespace WebClub.CORE.Settings
                                 _functionReturnValue = false;
                                 return _functionReturnValue;
                             }
-                            else
-                            {
-                                if (arrayItem.DELETE_FLAG == "D")
-                                { File.Delete(docPath); }
-                            }
                         }
                     }
 
                     if (DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_save_upload_details", sqlParams) == 0)
                     {
+                        foreach (var arrayItem in docuploaddata)
+                        {
+                            docTempPath = HttpContext.Current.Request.PhysicalApplicationPath + "TEMP/ScannedDocument/" + arrayItem.FILE_NAME;
+                            docPath = HttpContext.Current.Request.PhysicalApplicationPath + "ScannedDocument/" + arrayItem.FILE_NAME;
+                            if (File.Exists(docTempPath))
+                            {
+                                if ((arrayItem.MODE == "U" && arrayItem.DELETE_FLAG != "D") || arrayItem.MODE == "I")
+                                { File.Delete(docTempPath); }
+                            }
+                            else if (arrayItem.MODE != "I" && arrayItem.DELETE_FLAG == "D")
+                            { File.Delete(docPath); }
+                        }
                         _functionReturnValue = true;
                         return _functionReturnValue;
                     }

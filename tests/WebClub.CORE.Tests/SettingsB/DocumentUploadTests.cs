@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -48,7 +49,7 @@ namespace WebClub.CORE.Tests.SettingsB
                 File.WriteAllText(Path.Combine(LsTempFolder, "ScannedDocument", "M0001_PAN.pdf"), "PAN");
                 File.WriteAllText(Path.Combine(LsDocFolder, "M0001_OLD.pdf"), "OLD");
 
-                string LsResult = WebHost.Run(() =>
+                Func<string> LobjSave = () =>
                 {
                     DocumentUpload LobjUpload = new DocumentUpload();
                     LobjUpload.PROPERTY_ID = "P0001";
@@ -65,8 +66,12 @@ namespace WebClub.CORE.Tests.SettingsB
                     };
                     bool LbSaved = LobjUpload.SaveDocumentUploadData(StandIn.ConfigPath, LarrDocs, ref LdsUploads, ref LsCatch);
                     return LbFetched + "|" + LbSaved + "|" + LsCatch;
-                });
+                };
+                Assert.Equal("True|False|", StandIn.WithAnswer("clb_save_upload_details", "<NewDataSet><RowsAffected><count>1</count></RowsAffected></NewDataSet>", () => WebHost.Run(LobjSave)));
+                Assert.True(File.Exists(Path.Combine(LsTempFolder, "ScannedDocument", "M0001_PAN.pdf")));
+                Assert.True(File.Exists(Path.Combine(LsDocFolder, "M0001_OLD.pdf")));
 
+                string LsResult = WebHost.Run(LobjSave);
                 Assert.Equal("True|True|", LsResult);
                 Assert.Equal("PAN", File.ReadAllText(Path.Combine(LsDocFolder, "M0001_PAN.pdf")));
                 Assert.False(File.Exists(Path.Combine(LsTempFolder, "ScannedDocument", "M0001_PAN.pdf")));
