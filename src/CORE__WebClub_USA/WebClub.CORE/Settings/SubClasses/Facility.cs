@@ -702,7 +702,7 @@ namespace WebClub.CORE.Settings
                         {
                             SbXmlFacility.Append("<row>");
                             SbXmlFacility.Append("<facility_id><![CDATA[" + Convert.ToString(ArgFacility[iLoop].FACILITY_ID) + "]]></facility_id>");
-                            SbXmlFacility.Append("<description><![CDATA[" + Convert.ToString(ArgFacility[iLoop].FACILITY_NAME) + "]]></description>");
+                            SbXmlFacility.Append("<description><![CDATA[" + CdataSafe(Convert.ToString(ArgFacility[iLoop].FACILITY_NAME)) + "]]></description>");
                             SbXmlFacility.Append("<applicable_days><![CDATA[" + Convert.ToString(ArgFacility[iLoop].APPLICABLE_DAYS) + "]]></applicable_days>");
                             SbXmlFacility.Append("<del_flag><![CDATA[" + Convert.ToString(ArgFacility[iLoop].FREEZE) + "]]></del_flag>");
                             SbXmlFacility.Append("<prperty_id><![CDATA[" + Convert.ToString(ArgFacility[iLoop].FACILITY_PROPERTY) + "]]></prperty_id>");
@@ -711,7 +711,7 @@ namespace WebClub.CORE.Settings
                             SbXmlFacility.Append("<access_slip><![CDATA[" + Convert.ToString(ArgFacility[iLoop].ACCESS_SLIP) + "]]></access_slip>");
                             SbXmlFacility.Append("<booking_reqrd><![CDATA[" + Convert.ToString(ArgFacility[iLoop].Booking_Reqrd) + "]]></booking_reqrd>");
                             SbXmlFacility.Append("<facility_icon ><![CDATA[" + Convert.ToString(ArgFacility[iLoop].Facility_Icon) + "]]></facility_icon>");
-							SbXmlFacility.Append("<facility_desc_long ><![CDATA["+ Convert.ToString(ArgFacility[iLoop].Facility_Desc_long) +"]]></facility_desc_long>");
+							SbXmlFacility.Append("<facility_desc_long ><![CDATA["+ CdataSafe(Convert.ToString(ArgFacility[iLoop].Facility_Desc_long)) +"]]></facility_desc_long>");
                             SbXmlFacility.Append("<booking_next_n_days> " + ArgFacility[iLoop].Booking_Next_N_Days + "</booking_next_n_days>");
                             SbXmlFacility.Append("<non_booking_next_n_days>" + ArgFacility[iLoop].NonBooking_Next_N_Days + "</non_booking_next_n_days>");
                             SbXmlFacility.Append("<booking_max_session>" + ArgFacility[iLoop].Booking_Max_Session + "</booking_max_session>");
@@ -742,6 +742,11 @@ namespace WebClub.CORE.Settings
             }
 
             return blnValidate;
+        }
+
+        private static string CdataSafe(string LsValue)
+        {
+            return LsValue == null ? string.Empty : LsValue.Replace("]]>", "]]]]><![CDATA[>");
         }
 
         private bool GenerateDateXML(string LsPropertyID, string LsFacilityID, string LsFacilityDates, ref string CatchMessage, ref string ReturnMessage)
