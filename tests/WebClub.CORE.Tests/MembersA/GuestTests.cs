@@ -82,6 +82,19 @@ namespace WebClub.CORE.Tests.MembersA
             LobjSent = StandIn.LastCall("clb_guest_fetch_detail");
             Assert.StartsWith("09:00", LobjSent["@from_time"]);
             Assert.StartsWith("11:00", LobjSent["@to_time"]);
+
+            System.Globalization.CultureInfo LobjCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            LobjGuest.FROM_TIME = new DateTime(2024, 3, 5, 14, 30, 0);
+            try
+            {
+                Assert.True(LobjGuest.FetchBrowserListOnLoad(StandIn.ConfigPath, "P0001", ref LdsOnLoad, ref LsReturn, ref LsCatch), LsCatch);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = LobjCulture;
+            }
+            Assert.StartsWith("14:30", StandIn.LastCall("clb_guest_fetch_detail")["@from_time"]);
         }
 
         [Fact]

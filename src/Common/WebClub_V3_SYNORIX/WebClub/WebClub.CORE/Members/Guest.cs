@@ -962,7 +962,7 @@ namespace WebClub.CORE.Members
              }
              else
              {
-                 paramArray[4].Value = Convert.ToString(LsFromTime).Split(' ')[1];
+                 paramArray[4].Value = LsFromTime.TimeOfDay;
              }
 
              if (LsToTime == Convert.ToDateTime("01Jan1900"))
@@ -971,7 +971,7 @@ namespace WebClub.CORE.Members
              }
              else
              {
-                 paramArray[5].Value = Convert.ToString(LsToTime).Split(' ')[1];
+                 paramArray[5].Value = LsToTime.TimeOfDay;
              }
 
              paramArray[6].Value = LsPropertyId;
