@@ -3817,9 +3817,9 @@ namespace WebClub.CORE.Members
                             LsGuestAdultCharges = Convert.ToDouble(ds.Tables[2].Rows[0]["guest_adult_charges"]);
                             LsGuestYouthCharges = Convert.ToDouble(ds.Tables[2].Rows[0]["guest_youth_charges"]);
                             LsGuestChildCharges = Convert.ToDouble(ds.Tables[2].Rows[0]["guest_child_charges"]);
-                            LsAdultAge = Convert.ToInt32(ds.Tables[2].Rows[0]["adult_age"] ?? 0);
-                            LsYouthAge = Convert.ToInt32(ds.Tables[2].Rows[0]["youth_age"] ?? 0);
-                            LsChildAge = Convert.ToInt32(ds.Tables[2].Rows[0]["child_age"] ?? 0);
+                            LsAdultAge = ds.Tables[2].Rows[0].IsNull("adult_age") ? 0 : Convert.ToInt32(ds.Tables[2].Rows[0]["adult_age"]);
+                            LsYouthAge = ds.Tables[2].Rows[0].IsNull("youth_age") ? 0 : Convert.ToInt32(ds.Tables[2].Rows[0]["youth_age"]);
+                            LsChildAge = ds.Tables[2].Rows[0].IsNull("child_age") ? 0 : Convert.ToInt32(ds.Tables[2].Rows[0]["child_age"]);
                         }
                     }
 

@@ -119,6 +119,13 @@ namespace WebClub.CORE.Tests.MembersA
             Dictionary<string, string> LobjSent = StandIn.LastCall("clb_profile_memberGateOperation");
             Assert.Equal("M1201", LobjSent["@member_id"]);
             Assert.Equal("GYM", LobjSent["@facility_id"].Trim());
+
+            StandIn.WithAnswer("clb_profile_memberGateOperation", "<NewDataSet><Table><member_id>M1201</member_id></Table>"
+                + "<Table1><reason></reason><error_code></error_code><member_id>M1201</member_id><member_name>Asha Rao</member_name></Table1>"
+                + "<Table2><cheked_in>N</cheked_in><guest_adult_charges>200</guest_adult_charges><guest_youth_charges>100</guest_youth_charges><guest_child_charges>50</guest_child_charges></Table2>"
+                + "<Table2><adult_age>18</adult_age><youth_age>12</youth_age><child_age>5</child_age></Table2></NewDataSet>", () =>
+                Assert.True(LobjGate.ValidateMember(StandIn.ConfigPath, ref LdsGate, ref LsName, ref LsCatch, ref LsReasons, ref LsCheckedIn, ref LsMemberId), LsCatch));
+            Assert.Equal(0, LobjGate.ADULT_AGE);
         }
 
         [Fact]
