@@ -63,8 +63,8 @@ namespace WebClub.CORE.Members
                             Lsaddress_3 = Convert.ToString(ds.Tables[0].Rows[0]["address_3"]);
                             LsContactNo = Convert.ToString(ds.Tables[0].Rows[0]["mobile_number"]);
                             LsEmailId = Convert.ToString(ds.Tables[0].Rows[0]["preferred_email_id"]);
-                            LdtDob = Convert.ToDateTime(ds.Tables[0].Rows[0]["birthday"]);
-                            LdtDOA = Convert.ToDateTime(ds.Tables[0].Rows[0]["anniversary"]);
+                            LdtDob = ds.Tables[0].Rows[0].IsNull("birthday") ? DateTime.MinValue : Convert.ToDateTime(ds.Tables[0].Rows[0]["birthday"]);
+                            LdtDOA = ds.Tables[0].Rows[0].IsNull("anniversary") ? DateTime.MinValue : Convert.ToDateTime(ds.Tables[0].Rows[0]["anniversary"]);
                             LsMemType = Convert.ToString(ds.Tables[0].Rows[0]["membership_type"]);
                             LsMemStatus = Convert.ToString(ds.Tables[0].Rows[0]["member_status_id"]);
                             LdtMemSince = Convert.ToDateTime(ds.Tables[0].Rows[0]["member_start"]);
@@ -72,7 +72,7 @@ namespace WebClub.CORE.Members
                             LdblCreditLimit = Convert.ToDouble(ds.Tables[0].Rows[0]["credit_limit"]);
                             LsCreditStatus = Convert.ToString(ds.Tables[0].Rows[0]["credit_status_id"]);
                             LsPostnInClub = Convert.ToString(ds.Tables[0].Rows[0]["position_in_club"]);
-                            LdtPositionUpto = Convert.ToDateTime(ds.Tables[0].Rows[0]["position_upto"]);
+                            LdtPositionUpto = ds.Tables[0].Rows[0].IsNull("position_upto") ? DateTime.MinValue : Convert.ToDateTime(ds.Tables[0].Rows[0]["position_upto"]);
                             LsModeOfComm = Convert.ToString(ds.Tables[0].Rows[0]["preferred_comm_mode"]);
                             LsImagePhoto = Convert.ToString(ds.Tables[0].Rows[0]["imgurl"]);
                             LsImageSign = Convert.ToString(ds.Tables[0].Rows[0]["signurl"]);

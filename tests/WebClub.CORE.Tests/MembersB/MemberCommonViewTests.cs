@@ -137,6 +137,12 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("Asha Rao", LobjCommon.MEMBER_NAME);
             Assert.Equal(5000d, LobjCommon.CREDITLIMIT);
             Assert.Equal("Visits", LdsEnquiry.Tables[5].TableName);
+
+            string LsUnmarried = System.IO.File.ReadAllText(System.IO.Path.Combine(StandIn.Answers, "clb_profile_memberenquiry.xml"))
+                .Replace("<anniversary>2005-02-14</anniversary>", "").Replace("<T1>", "<T0><anniversary>2005-02-14</anniversary></T0><T1>");
+            StandIn.WithAnswer("clb_profile_memberenquiry", LsUnmarried, () =>
+                Assert.True(LobjCommon.GetMemberEnquiry(StandIn.ConfigPath, "P0001", ref LdsEnquiry, ref LsCatch), LsCatch));
+            Assert.Equal(DateTime.MinValue, LobjCommon.ANNIVERSARY);
         }
 
         [Fact]
