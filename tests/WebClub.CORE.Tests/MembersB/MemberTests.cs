@@ -149,6 +149,11 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("Ravi Rao", LdsList.Tables["DependentList"].Rows[0]["name"]);
             Assert.Equal("M1001-1", LdsDependents.Tables[0].Rows[0]["member_id"]);
             Assert.Equal("1001", StandIn.LastCall("clb_profile_memberDetailsDependent")["@member_id"]);
+            LobjMember.MEMBER_ID = "M1001";
+            Assert.True(LobjMember.FetchMemDependentList(StandIn.ConfigPath, "P0001", "1", ref LdsList, ref LsCatch), LsCatch);
+            Assert.True(LobjMember.FetchMemberDependents(StandIn.ConfigPath, "P0001", "2", ref LdsDependents, ref LsCatch), LsCatch);
+            Assert.Equal("M1001", StandIn.LastCall("clb_profile_memberDetailsDependent")["@member_id"]);
+            Assert.Equal("M1001", StandIn.LastCall("clb_fetch_dependent_list")["@member_id"]);
             Assert.Equal("2", StandIn.LastCall("clb_fetch_dependent_list")["@callfrom"]);
         }
 

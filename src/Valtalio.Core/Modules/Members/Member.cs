@@ -3142,7 +3142,7 @@ namespace WebClub.CORE.Members
         {
             bool lb_ret = false;
             SqlParameter[] lprmchkrecord = new SqlParameter[3];
-            lprmchkrecord[0] = new SqlParameter("@member_id", SqlDbType.Int);
+            lprmchkrecord[0] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20);
             lprmchkrecord[0].Value = LsMemId;
 
             lprmchkrecord[1] = new SqlParameter("@callfrom", SqlDbType.Int);
@@ -3554,7 +3554,7 @@ namespace WebClub.CORE.Members
         {
             bool lb_ret = false;
             SqlParameter[] lprmchkrecord = new SqlParameter[3];
-            lprmchkrecord[0] = new SqlParameter("@member_id", SqlDbType.Int);
+            lprmchkrecord[0] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20);
             lprmchkrecord[0].Value = LsMemId;
 
             lprmchkrecord[1] = new SqlParameter("@callfrom", SqlDbType.Int);
