@@ -47,6 +47,7 @@ namespace WebClub.CORE.Tests.Payments
         {
             MemPkgPayments LobjPay = CashPackagePayment();
             LobjPay.PAGENAME = "R";
+            LobjPay.PKG_EXPIRY_DATE = new DateTime(2027, 12, 10);
             string LsReturn = "", LsCatch = "";
 
             Assert.True(LobjPay.SaveMemPackagePayment(StandIn.ConfigPath, "P0001", ref LsReturn, ref LsCatch));
@@ -57,6 +58,7 @@ namespace WebClub.CORE.Tests.Payments
             Assert.Equal("M1003", LobjCall["@member_id"]);
             Assert.Equal("GYM", LobjCall["@Package_Id"]);
             Assert.Equal("2026-12-11 00:00:00", LobjCall["@from_date"]);
+            Assert.Equal("2027-12-10 00:00:00", LobjCall["@pck_exp_date"]);
             Assert.Equal("R", LobjCall["@renew"]);
         }
 

@@ -369,7 +369,7 @@ namespace WebClub.CORE.Members
                     p[3] = new SqlParameter("@from_date", SqlDbType.DateTime);
                     p[3].Value = LdtFromDate;
                     p[4] = new SqlParameter("@pck_exp_date", SqlDbType.DateTime);
-                    p[4].Value = LdtExpDate;
+                    p[4].Value = Ldtpkgexp;
                     p[5] = new SqlParameter("@pmt_type", SqlDbType.NVarChar, 4);
                     p[5].Value = LsPaymentMode;
                     p[6] = new SqlParameter("@received_amount", SqlDbType.Money);
