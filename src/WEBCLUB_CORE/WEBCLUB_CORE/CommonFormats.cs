@@ -409,6 +409,7 @@ namespace WebClub.CORE
                     lvalue = lvalue.Replace("<n>", padZero(li_Month));
                     lvalue = lvalue.Replace("<o>", FarrayMonths[li_Month - 1]);
                     lvalue = lvalue.Replace("yyyy", Convert.ToString(li_Year));
+                    lvalue = lvalue + " " + lddateTime.ToShortTimeString();
                 }
                 return lvalue;
             }

@@ -16,7 +16,7 @@ namespace WebClub.CORE.Tests.MailUtils
             Assert.Equal("03/05/2024", LobjFormats.PFDateFormat(LdtDate, "MM/DD/YYYY"));
             Assert.Equal("5-March-2024", LobjFormats.PFDateFormat(LdtDate, "d-mmm-yyyy"));
             Assert.Equal("5/3/2024", LobjFormats.PFDateFormat("2024-03-05", "d/m/yyyy"));
-            Assert.Equal("05/03/2024", LobjFormats.PFDateTimeFormat(LdtDate, "dd/mm/yyyy"));
+            Assert.Equal("05/03/2024 " + LdtDate.AddHours(14.5).ToShortTimeString(), LobjFormats.PFDateTimeFormat(LdtDate.AddHours(14.5), "dd/mm/yyyy"));
             Assert.Equal("", LobjFormats.PFDateFormat(DBNull.Value, "dd/mm/yyyy"));
             Assert.Equal("", LobjFormats.PFDateFormat(null, "dd/mm/yyyy"));
             Assert.Equal("", LobjFormats.PFDateFormat("", "dd/mm/yyyy"));
