@@ -448,7 +448,7 @@ namespace WebClub.CORE.Members
                     {
                         File.Copy(ooarigImgName, ootargImgName);
                     }
-                    if (LsImgUrl != "default.png")
+                    if (LsImgExt != "" && LsImgUrl != "default.png")
                     {
                         File.Delete(ooarigImgName);
                     }
@@ -463,7 +463,7 @@ namespace WebClub.CORE.Members
                     {
                         File.Copy(ooarigSignName, ootargSignName);
                     }
-                    if (LsSignUrl != "sign.png")
+                    if (LsSignExt != "" && LsSignUrl != "sign.png")
                     {
                         File.Delete(ooarigSignName);
                     }
