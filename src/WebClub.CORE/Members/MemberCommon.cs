@@ -484,9 +484,9 @@ namespace WebClub.CORE.Members
         speParam[1] = new SqlParameter("@member_id", SqlDbType.NVarChar, 20);
         speParam[1].Value = Lsmemberid;
         speParam[2] = new SqlParameter("@transaction_fromdate", SqlDbType.NVarChar, 20);
-        speParam[2].Value = Ldttrans_fromdate;
+        speParam[2].Value = Ldttrans_fromdate.ToString("s", System.Globalization.CultureInfo.InvariantCulture);
         speParam[3] = new SqlParameter("@transaction_todate", SqlDbType.NVarChar, 20);
-        speParam[3].Value = Ldttrans_todate;
+        speParam[3].Value = Ldttrans_todate.ToString("s", System.Globalization.CultureInfo.InvariantCulture);
         speParam[4] = new SqlParameter("@transtype_flaf", System.Data.SqlDbType.NChar, 1);
         speParam[4].Value = Lstrans_flag;
 

@@ -73,6 +73,7 @@ namespace WebClub.CORE.Tests.MembersB
             Assert.Equal("F1", LdsFields.Tables["UserField"].Rows[0]["field_code"]);
             Assert.Equal("ACTV", LdsLog.Tables["MemberStatusList"].Rows[0]["status_id"]);
             Assert.Equal("P0001", StandIn.LastCall("clb_member_fetchStatusViewlog")["@property_id"]);
+            Assert.Equal("2026-03-31T00:00:00", StandIn.LastCall("clb_fetchMember_Transactions")["@transaction_todate"]);
             Assert.Equal("300", LdsTransactions.Tables["TransactionListTotal"].Rows[0]["total"]);
             Assert.Equal("A", StandIn.LastCall("clb_fetchMember_Transactions")["@transtype_flaf"]);
             Assert.Equal("300", LdsCredit.Tables["PaymentCreditAdvance"].Rows[0]["advance"]);
