@@ -410,6 +410,8 @@ namespace WebClub.CORE.Settings
         string LsFreeze = string.Empty;
         string LsMode = string.Empty;
         DateTime LsDateBusiness = Convert.ToDateTime("01Jan1900");
+        DateTime LsDateModified = Convert.ToDateTime("01Jan1900");
+        String LsModifiedBy = string.Empty;
         public EventTypeList()
         { }
 
@@ -445,14 +447,14 @@ namespace WebClub.CORE.Settings
 
         public DateTime ModifiedOn
         {
-            get { return LsDateBusiness; }
-            set { LsDateBusiness = value; }
+            get { return LsDateModified; }
+            set { LsDateModified = value; }
 
         }
         public string ModifiedBy
         {
-            get { return LsUserCode; }
-            set { LsUserCode = value; }
+            get { return LsModifiedBy; }
+            set { LsModifiedBy = value; }
 
         }
         public string MODE
