@@ -1048,7 +1048,7 @@ namespace WebClub.CORE.Settings
                     sqlParameters[43].Value = Lsmember_id_format;
 
                     sqlParameters[44] = new SqlParameter("@extension_period_in_days", SqlDbType.Int);
-                    sqlParameters[44].Value = Lsextension_period_in_days;
+                    sqlParameters[44].Value = string.IsNullOrEmpty(Lsextension_period_in_days) ? (object)DBNull.Value : Lsextension_period_in_days;
                     sqlParameters[45] = new SqlParameter("@billing_cycle", SqlDbType.Char, 1);
                     sqlParameters[45].Value = LsBillingCycle;
 
@@ -1062,7 +1062,7 @@ namespace WebClub.CORE.Settings
                     sqlParameters[48].Value = LsGuestChildCharges;
 
                     sqlParameters[49] = new SqlParameter("@max_outstanding_allowed", SqlDbType.Money);
-                    sqlParameters[49].Value = LsMaximumOutStandingAmtAllowed;
+                    sqlParameters[49].Value = string.IsNullOrEmpty(LsMaximumOutStandingAmtAllowed) ? (object)DBNull.Value : LsMaximumOutStandingAmtAllowed;
 
                     sqlParameters[50] = new SqlParameter("@credit_period", SqlDbType.VarChar, 5);
                     sqlParameters[50].Value = LsCreditPeriod;
@@ -1148,9 +1148,7 @@ namespace WebClub.CORE.Settings
             sqlParameters[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
             sqlParameters[0].Value = LsPropertyID;
             sqlParameters[1] = new SqlParameter("@start_date", SqlDbType.DateTime);
-            sqlParameters[1].Value = Convert.ToDateTime(startDate);
             sqlParameters[2] = new SqlParameter("@end_date", SqlDbType.DateTime);
-            sqlParameters[2].Value = Convert.ToDateTime(endDate);
             sqlParameters[3] = new SqlParameter("@membership_type_code", SqlDbType.NVarChar, 30);
             sqlParameters[3].Value = MembershipType;
             sqlParameters[4] = new SqlParameter("@xml_fee", SqlDbType.NText);
@@ -1168,6 +1166,8 @@ namespace WebClub.CORE.Settings
 
             try
             {
+                sqlParameters[1].Value = Convert.ToDateTime(startDate);
+                sqlParameters[2].Value = Convert.ToDateTime(endDate);
                 if (CoreCommon.CONNECTION_STRING == string.Empty)
                     CoreCommon.GetConnectionString(ConfigPath);
                 DataHelper.ExecuteNonQuery(

@@ -51,6 +51,10 @@ namespace WebClub.CORE.Tests.SettingsA
                 + "<dist_seq>1</dist_seq><admin_charge>0</admin_charge><extension_min_amount>0</extension_min_amount><freeze>N</freeze><row_id>1</row_id></row></fee></main>", LobjCall["@xml_fee"]);
             Assert.Equal("<main><Identity><row><identity_type>PAN</identity_type><img_reqd>Y</img_reqd><row_id>1</row_id></row></Identity></main>", LobjCall["@xml_identity"]);
             Assert.Equal("<main><Rate><row><property_Id>P0001</property_Id><member_rate_code>RM</member_rate_code><dependent_rate_code>RD</dependent_rate_code><guest_rate_code>RG</guest_rate_code><row_id>1</row_id></row></Rate></main>", LobjCall["@xml_rate"]);
+
+            LobjType.EXTENSION_PERIOD_IN_DAYS = "";
+            Assert.True(LobjType.SaveRecord(StandIn.ConfigPath, "P0001", LarrFacilities, LarrFees, LarrIdentities, LarrRates, ref LsReturn, ref LsCatch), LsCatch);
+            Assert.Equal("NULL", StandIn.LastCall("clb_settings_saveMemberShipTypedtls")["@extension_period_in_days"]);
         }
 
         [Fact]
@@ -78,6 +82,7 @@ namespace WebClub.CORE.Tests.SettingsA
             var LobjCall = StandIn.LastCall("clb_saveMemberShipType_fees");
             Assert.Equal("LIFE", LobjCall["@membership_type_code"]);
             Assert.StartsWith("2027-03-31", LobjCall["@end_date"]);
+            Assert.False(LobjType.SaveMembershipFeesRecord(StandIn.ConfigPath, "P0001", "LIFE", "", "2027-03-31", "U01", "A", "N", LarrFees, ref LsReturn, ref LsCatch));
             Assert.Equal("<main><fee><row><fee_type><![CDATA[SUB]]></fee_type><periodicity><![CDATA[Y]]></periodicity><ayc_flag><![CDATA[N]]></ayc_flag><amount><![CDATA[12000]]></amount>"
                 + "<cash_disc_flag><![CDATA[]]></cash_disc_flag><cash_disc_value><![CDATA[]]></cash_disc_value><dist_seq><![CDATA[1]]></dist_seq><admin_charge><![CDATA[100]]></admin_charge>"
                 + "<extension_min_amount><![CDATA[0]]></extension_min_amount><membership_status><![CDATA[AC]]></membership_status><family_flg><![CDATA[N]]></family_flg><fee_count><![CDATA[1]]></fee_count>"
