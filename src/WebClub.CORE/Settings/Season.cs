@@ -222,6 +222,7 @@ namespace WebClub.CORE.Settings
                 if (ArgSeason.Length != 0)
                 {
                     _sb.Append("<main><Sesd>");
+                    LsXMLSeasonDt = string.Empty;
 
                     for (int i = 0; i < ArgSeason.Length; i++)
                     {

@@ -35,6 +35,9 @@ namespace WebClub.CORE.Tests.SettingsA
                 + "<row><season_id><![CDATA[S2]]></season_id><property_id><![CDATA[P0001]]></property_id><season_date><![CDATA[01Dec2026]]></season_date><row_id>1</row_id></row>"
                 + "<row><season_id><![CDATA[S2]]></season_id><property_id><![CDATA[P0001]]></property_id><season_date><![CDATA[02Dec2026]]></season_date><row_id>3</row_id></row>"
                 + "</dates></main>", LobjCall["@xml_dates"]);
+
+            Assert.True(LobjSeason.SaveRecord(StandIn.ConfigPath, "P0001", new[] { LarrList[0] }, ref LsReturn, ref LsCatch));
+            Assert.Equal(LobjCall["@xml_dates"], StandIn.LastCall("clb_settings_saveSeason")["@xml_dates"]);
         }
     }
 }
