@@ -156,7 +156,7 @@ namespace WebClub.CORE.Settings
             param[1] = new SqlParameter("@product_id", SqlDbType.NChar, 4);
             param[1].Value = Lsproduct_id; 
             param[2] = new SqlParameter("@property_id", SqlDbType.NVarChar, 30);
-            param[2].Value = Lsproperty_id;
+            param[2].Value = string.IsNullOrEmpty(LsPropertyID) ? Lsproperty_id : LsPropertyID;
             param[3] = new SqlParameter("@griddata", SqlDbType.NVarChar, 8000);
             param[3].Value = Lsgriddata; 
             param[4] = new SqlParameter("@product", SqlDbType.NVarChar,15 );
