@@ -172,6 +172,7 @@ namespace WebClub.CORE.Tests.Payments
             Assert.Equal("645", Refused(CashSale(), new PackageUsageDates { FROM_DATE = new DateTime(2026, 11, 30), TO_DATE = new DateTime(2026, 12, 2) }));
             Assert.Equal("646", Refused(CashSale(), new PackageUsageDates { FROM_DATE = new DateTime(2026, 12, 30), TO_DATE = new DateTime(2027, 1, 2) }));
             Assert.Equal("631", Refused(CashSale(), Dates(5, 8), Dates(7, 9)));
+            Assert.Equal("631", Refused(CashSale(), Dates(5, 9), Dates(6, 7)));
         }
 
         [Fact]

@@ -1187,7 +1187,7 @@ namespace WebClub.CORE.Members
                 ldttdate = ArgsObj[i].TO_DATE;
                 for (int j = i + 1; j < ArgsObj.Length; j++)
                 {
-                  if ((ldtfdate >= ArgsObj[j].FROM_DATE && ldtfdate <= ArgsObj[j].TO_DATE) || (ldttdate >= ArgsObj[j].FROM_DATE && ldttdate <= ArgsObj[j].TO_DATE))
+                  if (ldtfdate <= ArgsObj[j].TO_DATE && ldttdate >= ArgsObj[j].FROM_DATE)
                   {
                     Lb_Result = false;
                     LsCheckContent.Append("631");
