@@ -210,7 +210,7 @@ namespace WebClub.CORE.Settings
                     sb_xmlData.Append("<main><fortnighty>");
                     for (int i = 0; i < ArgFort.Length; i++)
                     {
-                        if ((Convert.ToString(ArgFort[i].WPERIOD_NO) != ""))
+                        if ((Convert.ToString(ArgFort[i].FPERIOD_NO) != ""))
                         {
                             sb_xmlData.Append("<row>");
                             sb_xmlData.Append("<period_no>" + Convert.ToString(ArgFort[i].FPERIOD_NO) + "</period_no>");
@@ -443,7 +443,7 @@ namespace WebClub.CORE.Settings
                     sb_xmlData.Append("<main><Monthly>");
                     for (int i = 0; i < ArgMonth.Length; i++)
                     {
-                        if ((Convert.ToString(ArgMonth[i].WPERIOD_NO) != ""))
+                        if ((Convert.ToString(ArgMonth[i].MPERIOD_NO) != ""))
                         {
                             sb_xmlData.Append("<row>");
                             sb_xmlData.Append("<period_no>" + Convert.ToString(ArgMonth[i].MPERIOD_NO) + "</period_no>");
