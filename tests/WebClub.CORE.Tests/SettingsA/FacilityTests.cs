@@ -43,6 +43,9 @@ namespace WebClub.CORE.Tests.SettingsA
             Assert.Equal("<main><dates><row><facility_id><![CDATA[GYM]]></facility_id><property_id><![CDATA[P0001]]></property_id><exclusion_date><![CDATA[25Dec2026]]></exclusion_date><row_id>1</row_id></row>"
                 + "<row><facility_id><![CDATA[GYM]]></facility_id><property_id><![CDATA[P0001]]></property_id><exclusion_date><![CDATA[01Jan2027]]></exclusion_date><row_id>2</row_id></row></dates></main>", LobjCall["@xml_dates"]);
             Assert.Equal("SPORT", LobjCall["@facility_type"]);
+
+            Assert.True(LobjFacility.SaveRecord(StandIn.ConfigPath, "P0001", LarrList, ref LsReturn, ref LsCatch));
+            Assert.Equal(LobjCall["@xml_dates"], StandIn.LastCall("clb_settings_saveFaclity")["@xml_dates"]);
         }
 
         [Fact]

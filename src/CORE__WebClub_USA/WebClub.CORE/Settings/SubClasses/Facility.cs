@@ -695,6 +695,7 @@ namespace WebClub.CORE.Settings
                 if (ArgFacility.Length != 0)
                 {
                     SbXmlFacility.Append("<main><facility>");
+                    LsXMLFacilityDt = string.Empty;
                     for (int iLoop = 0; iLoop < ArgFacility.Length; iLoop++)
                     {
 
