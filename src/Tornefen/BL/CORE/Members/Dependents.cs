@@ -802,7 +802,7 @@ namespace WebClub.CORE.Members
                     }
                     if (LsImageext != "")
                         File.Copy(oldFilePath, newfilePath);
-                    if (LsImgUrl != "default.png")
+                    if (LsImageext != "" && LsImgUrl != "default.png")
                     {
                         if (this.OldDepMemberId == null || this.OldDepMemberId == "")                        
                             File.Delete(oldFilePath);
@@ -818,7 +818,7 @@ namespace WebClub.CORE.Members
                     }
                     if (LssignExt != "")
                         File.Copy(sOldSignFile, sNewSignFile);
-                    if (LsSignUrl != "sign.png")
+                    if (LssignExt != "" && LsSignUrl != "sign.png")
                     {
                         if (this.OldDepMemberId == null || this.OldDepMemberId == "")                        
                             File.Delete(sOldSignFile);
