@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Data;
 using System.Web;
 using System.Text;
@@ -199,6 +200,7 @@ namespace WebClub.CORE.Settings
                 {
                     string docTempPath = "";
                     string docPath = "";
+                    List<string> LarrToDelete = new List<string>();
                     if (CoreCommon.CONNECTION_STRING == string.Empty)
                     {
                         CoreCommon.GetConnectionString(ConfigPath);
@@ -223,10 +225,12 @@ namespace WebClub.CORE.Settings
                             if (arrayItem.MODE == "U" && arrayItem.DELETE_FLAG != "D")
                             {
                                 File.Copy(docTempPath, docPath, true);
+                                LarrToDelete.Add(docTempPath);
                             }
                             if (arrayItem.MODE == "I")
                             {
                                 File.Copy(docTempPath, docPath, true);
+                                LarrToDelete.Add(docTempPath);
                             }
                         }
                         else
@@ -236,22 +240,19 @@ namespace WebClub.CORE.Settings
                                 _functionReturnValue = false;
                                 return _functionReturnValue;
                             }
+                            else
+                            {
+                                if (arrayItem.DELETE_FLAG == "D")
+                                { LarrToDelete.Add(docPath); }
+                            }
                         }
                     }
 
                     if (DataHelper.ExecuteNonQuery(CoreCommon.CONNECTION_STRING, CommandType.StoredProcedure, "clb_save_upload_details", sqlParams) == 0)
                     {
-                        foreach (var arrayItem in docuploaddata)
+                        foreach (string LsFile in LarrToDelete)
                         {
-                            docTempPath = HttpContext.Current.Request.PhysicalApplicationPath + "TEMP/ScannedDocument/" + arrayItem.FILE_NAME;
-                            docPath = HttpContext.Current.Request.PhysicalApplicationPath + "ScannedDocument/" + arrayItem.FILE_NAME;
-                            if (File.Exists(docTempPath))
-                            {
-                                if ((arrayItem.MODE == "U" && arrayItem.DELETE_FLAG != "D") || arrayItem.MODE == "I")
-                                { File.Delete(docTempPath); }
-                            }
-                            else if (arrayItem.MODE != "I" && arrayItem.DELETE_FLAG == "D")
-                            { File.Delete(docPath); }
+                            File.Delete(LsFile);
                         }
                         _functionReturnValue = true;
                         return _functionReturnValue;
