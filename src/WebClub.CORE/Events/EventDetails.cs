@@ -478,6 +478,8 @@ namespace WebClub.CORE.Events
 
                 SqlParameter[] myparams = new SqlParameter[29];
 
+                try
+                {
                 #region Parameter to sql
 
                 myparams[0] = new SqlParameter("@property_id", SqlDbType.NVarChar, 5);
@@ -583,8 +585,6 @@ namespace WebClub.CORE.Events
                 myparams[28].Direction = ParameterDirection.Output;
                 #endregion Parameter to sql
 
-                try
-                {
                     if (CoreCommon.CONNECTION_STRING == string.Empty)
                     {
                         CoreCommon.GetConnectionString(ConfigPath);

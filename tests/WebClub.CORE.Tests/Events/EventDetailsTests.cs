@@ -129,6 +129,8 @@ namespace WebClub.CORE.Tests.Events
             Assert.Equal("358", LobjRefusal(e => e.INT_FROM_DATE = Convert.ToDateTime("01Jan1900")));
             Assert.Equal("359|357", LobjRefusal(e => e.INT_TO_DATE = Convert.ToDateTime("01Jan1900")));
             Assert.Equal("357", LobjRefusal(e => e.INT_TO_DATE = new DateTime(2026, 4, 30)));
+            Assert.Equal("", LobjRefusal(e => e.CAPACITY = ""));
+            Assert.StartsWith("Input string was not in a correct format", LsCatch);
             Assert.Equal(LiCalls, StandIn.Calls("clb_Events_saveEventDetailsdtls"));
         }
 
